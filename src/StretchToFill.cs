@@ -1,0 +1,241 @@
+using System;
+
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class StretchToFill : ScreenSizeListener
+{
+	public SpriteRenderer background;
+	public MeshRenderer backgroundMesh;
+	public UIWidget backgroundWidget;
+	public bool absolute;
+
+	UIRoot uiRoot;
+	Transform resizedTransform;
+	
+	void Awake() 
+	{
+		Debug.Log (("ScreenSizeListener - StretchToFill init:" + name));
+		base.Awake();
+	}
+	
+	void Resize()
+	{
+		ResizeSpriteToScreen();
+		ResizeMeshToScreen();
+		ResizeWidgetToScreen();
+	}
+
+	protected override void OnResize()
+	{
+		Resize();
+	}
+	
+	void ResizeSpriteToScreen()
+	{
+		if (Camera.main == null){
+			Debug.Log ("No main camera!");
+			return;
+		}
+		
+		if (background == null) 
+		{
+			background = GetComponent<SpriteRenderer>();
+		}
+		
+		if (background != null) 
+		{
+			resizedTransform = background.transform;
+		}
+		
+		if (resizedTransform == null) 
+		{
+			resizedTransform = transform;
+		}
+		
+		// Only attempt to attach to camera if the background sprite is set.
+		if (background != null && background.sprite != null) 
+		{
+			resizedTransform.localScale = new Vector3(1, 1, 1); // Scaling is unreliable at the start.
+			
+			var width = background.sprite.bounds.size.x;
+			var height = background.sprite.bounds.size.y;
+			var worldScreenHeight = Camera.main.orthographicSize * 2.0f;
+			var worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
+			
+			float horizontalStretchFactor = Mathf.Ceil(worldScreenWidth / width); 
+			float verticalStretchFactor = Mathf.Ceil(worldScreenHeight / height);
+
+			if (float.IsNaN(horizontalStretchFactor))
+			{
+				horizontalStretchFactor = 1.0f;
+			}
+			if (float.IsNaN(verticalStretchFactor))
+			{
+				verticalStretchFactor = 1.0f;
+			}
+			
+			Vector3 scaleCoef = Vector3.one;
+			if (absolute)
+			{
+				scaleCoef = resizedTransform.lossyScale;
+			}
+			resizedTransform.localScale = new Vector3(horizontalStretchFactor/scaleCoef.x, verticalStretchFactor/scaleCoef.y, 1);
+		}
+	}
+	
+	void ResizeMeshToScreen() 
+	{
+		if (Camera.main == null) return;
+		
+		if (backgroundMesh == null) 
+		{
+			backgroundMesh = GetComponent<MeshRenderer>();
+		}
+		
+		if (backgroundMesh != null) 
+		{
+			resizedTransform = backgroundMesh.transform;
+		}
+		
+		if (resizedTransform == null) 
+		{
+			resizedTransform = transform;
+		}
+		
+		// Only attempt to attach to camera if the background sprite is set.
+		if (backgroundMesh != null && backgroundMesh.sharedMaterial !=null && backgroundMesh.sharedMaterial.mainTexture != null) 
+		{
+			resizedTransform.localScale = new Vector3(1, 1, 1); // Scaling is unreliable at the start.
+			int width = backgroundMesh.sharedMaterial.mainTexture.width;
+			int height = backgroundMesh.sharedMaterial.mainTexture.height;
+
+			float aspectRatioX = 1;
+			float aspectRatioY = 1;
+			if (width > height)
+			{
+				aspectRatioY = (((float) height)/((float)width));
+			}
+			else
+			{
+				aspectRatioX = (((float) width)/((float)height));
+			}
+
+			float worldScreenHeight = Camera.main.orthographicSize * 2.0f;
+			float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
+			
+			float horizontalStretchFactor = Mathf.Ceil(worldScreenWidth / aspectRatioX);
+			float verticalStretchFactor = Mathf.Ceil(worldScreenHeight / aspectRatioY);
+			
+			Vector3 scaleCoef = Vector3.one;
+			if (absolute)
+			{
+				scaleCoef = resizedTransform.lossyScale;
+			}
+
+			resizedTransform.localScale = new Vector3(horizontalStretchFactor * aspectRatioX / scaleCoef.x, verticalStretchFactor * aspectRatioY / scaleCoef.y, 1);
+		}
+	}
+	
+	void ResizeWidgetToScreen() 
+	{
+		if (backgroundWidget == null) 
+		{
+			backgroundWidget = GetComponent<UIWidget>();
+		}
+		
+		if (backgroundWidget != null) 
+		{
+			Vector3 scaleCoef = Vector3.one;
+			if (absolute)
+			{
+				scaleCoef = resizedTransform.lossyScale;
+				Debug.Log("Lossy scale not counted!:" + scaleCoef);
+			}
+
+			if (uiRoot == null) 
+			{
+				uiRoot = NGUITools.FindInParents<UIRoot>(transform);
+			}
+			
+			float diff = 1f;
+			
+			switch (uiRoot.scalingStyle) 
+			{
+			case UIRoot.Scaling.Flexible:
+				{
+					float height = uiRoot.minimumHeight;
+					float height2 = uiRoot.maximumHeight;
+					
+					float scaleMinimum = Math.Min(Screen.height / height, Screen.height / height2);
+					
+					diff = scaleMinimum;
+					
+					break;
+				}
+			case UIRoot.Scaling.Constrained:
+				{
+					float width3 = uiRoot.manualWidth;
+					float height3 = uiRoot.manualHeight;
+					
+					float scaleConstrained = Math.Min(Screen.width / width3, Screen.height / height3);
+					
+					diff = scaleConstrained;
+					break;
+				}
+				
+			case UIRoot.Scaling.ConstrainedOnMobiles:
+				{
+					float width3 = uiRoot.manualWidth;
+					float height3 = uiRoot.manualHeight;
+					
+					float scaleConstrained = Math.Min(Screen.width / width3, Screen.height / height3);
+					
+					diff = scaleConstrained;
+					
+					break;
+				}
+			}
+			
+			float aspect1 = backgroundWidget.aspectRatio;
+			
+			// 1. compare aspect 
+			float multiplyLogic = 1f;
+			
+			float aspect2 = (float) Screen.width / (float) Screen.height;
+			
+			switch (backgroundWidget.keepAspectRatio) 
+			{
+			case UIWidget.AspectRatioSource.Free:
+				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / diff));
+				backgroundWidget.height = (int)(Mathf.Ceil( Screen.height / diff));
+				break;
+			case UIWidget.AspectRatioSource.BasedOnWidth:
+				
+				// make this instead of aspect2 > aspect1 as oversized, so we have to make it ok sized or undersized
+				if (aspect1 > aspect2) 
+				{
+					multiplyLogic = aspect1 / aspect2;
+				}
+				
+				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / diff * multiplyLogic));
+				break;
+				
+			case UIWidget.AspectRatioSource.BasedOnHeight:
+				
+				// make this instead of aspect2 > aspect1 as oversized, so we have to make it ok sized or undersized
+				if (aspect1 < aspect2) 
+				{
+					multiplyLogic = aspect2 / aspect1;
+				}
+				
+				backgroundWidget.height = (int)(Mathf.Ceil(Screen.height / diff * multiplyLogic));
+				break;
+			}
+		}
+	}
+}
