@@ -1,0 +1,5 @@
+public enum ArtifactKind
+{
+    None,
+    UnlockerRuby
+}

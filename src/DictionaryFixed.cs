@@ -1,0 +1,1 @@
+public class DictionaryFixed<TKey, TValue> : System.Collections.Generic.Dictionary<TKey, TValue> { }

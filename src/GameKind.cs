@@ -1,0 +1,6 @@
+public enum GameKind
+{
+	NORMAL,
+	TUTORIAL,
+	XMAS2015
+}

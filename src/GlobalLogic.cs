@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public static class GlobalLogic {
+	private static bool paused;
+
+	public static void Pause() {
+		paused = true;
+		Time.timeScale = 0;
+	}
+
+	public static void Unpause() {
+		paused = false;
+		Time.timeScale = 1;
+	}
+
+	public static bool IsPaused() {
+		return paused;
+	}
+
+	public static void ResetPause() {
+		Unpause();
+	}
+
+	/// <summary>
+	/// The game kind comes from the settings, so a tutorial or event kind set elsewhere ends here.
+	/// </summary>
+	public static void CheckGameKind() {
+		The.gameKind = (GameKind)System.Enum.Parse(typeof(GameKind), GlobalSetup.Get("gameKind"));
+	}
+
+	/// <summary>
+	/// With cheats on, F5 reloads the scene.
+	/// </summary>
+	public static void Cheats() {
+		if (GlobalSetup.cheats && Utils.GetKeyDown(KeyCode.F5)) {
+			Application.LoadLevel(Application.loadedLevelName);
+		}
+	}
+
+	/// <summary>
+	/// Each recorded failure of the level (the "level<N>failed" count) adds dynamicDifficultyStep
+	/// percent to the limit, up to dynamicDifficultyMaxFailures failures: 120 after two failures at
+	/// 10 percent gives 144.
+	/// </summary>
+	public static int GetLimitUsingDynamicDifficulty(LevelConfig level, int limit) {
+		int failures = Mathf.Min(PlayerPrefs.GetInt("level" + level.IndexTotal + "failed"), GlobalSetup.GetInt("dynamicDifficultyMaxFailures"));
+		return limit + limit * failures * GlobalSetup.GetInt("dynamicDifficultyStep") / 100;
+	}
+}

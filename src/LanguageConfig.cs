@@ -1,0 +1,3 @@
+public static class LanguageConfig {
+	public static Language CurrentLanguage = Language.English;
+}

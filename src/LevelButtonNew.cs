@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A level's button on the map. Friends' avatars sit beside it, one avatar a friend on the map.
+/// </summary>
+public class LevelButtonNew : MonoBehaviour
+{
+    public int levelIndex;
+    public Campaign campaign;
+    public float friendSpacing = 40;
+
+    private static List<FriendButtonUnity> friendsOnMap = new List<FriendButtonUnity>();
+
+    public static void ClearFriendsOnMap()
+    {
+        friendsOnMap.Clear();
+    }
+
+    /// <summary>
+    /// With moveOut the avatar slides out of the button to its place; an older avatar of the same
+    /// friend goes.
+    /// </summary>
+    public void AddFriend(FriendButtonUnity prefab, FriendInfo friendInfo, bool moveOut, bool me)
+    {
+        FriendButtonUnity old = friendsOnMap.Find(friend => friend != null && friend.friendInfo.uid == friendInfo.uid);
+        if (old != null)
+        {
+            friendsOnMap.Remove(old);
+            NGUITools.Destroy(old.gameObject);
+        }
+        int count = GetComponentsInChildren<FriendButtonUnity>().Length;
+        FriendButtonUnity avatar = NGUITools.AddChild(gameObject, prefab.gameObject).GetComponent<FriendButtonUnity>();
+        NGUITools.SetActive(avatar.gameObject, true);
+        avatar.SetFriend(friendInfo);
+        friendsOnMap.Add(avatar);
+        Vector3 place = new Vector3(friendSpacing * count, friendSpacing, 0);
+        if (moveOut)
+        {
+            TweenPosition.Begin(avatar.gameObject, 0.5f, place);
+        }
+        else
+        {
+            avatar.transform.localPosition = place;
+        }
+    }
+
+    /// <summary>
+    /// The button of the given campaign whose level is nearest the given one, or null.
+    /// </summary>
+    public static LevelButtonNew FindButtonByClosestIndex(CampaignLevelIndex index, int subIndex, List<LevelButtonNew> buttons)
+    {
+        LevelButtonNew closest = null;
+        foreach (LevelButtonNew button in buttons)
+        {
+            if (button.campaign == index.campaign && (closest == null || Mathf.Abs(button.levelIndex - index.levelIndex) < Mathf.Abs(closest.levelIndex - index.levelIndex)))
+            {
+                closest = button;
+            }
+        }
+        return closest;
+    }
+}

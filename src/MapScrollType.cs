@@ -1,0 +1,8 @@
+public enum MapScrollType
+{
+    None,
+    Horizontal,
+    Vertical,
+    Both,
+    BothVertical
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The part of the level shown on the board; one section covers the whole level.
+/// </summary>
+public class Section
+{
+	internal int numberOfColumns;
+
+	internal int numberOfRows;
+}

@@ -1,0 +1,14 @@
+using System;
+
+public class SpellPopup : IngamePopup
+{
+	public BuySpellButton spellButton;
+
+	public static void ShowPopup(SpellKind spellKind, Action onClose = null, bool instantCast = false, bool showHeader = false, bool afterBuy = false)
+	{
+		SpellPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(SpellPopup)) as SpellPopup;
+		popup.onClose = onClose;
+		popup.spellButton.InitButton(spellKind, popup.Close);
+		popup.StartAnimation();
+	}
+}

@@ -1,0 +1,6 @@
+public enum WealthType
+{
+	RUBIES,
+	GOLD,
+	STARS
+}

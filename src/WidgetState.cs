@@ -1,0 +1,6 @@
+public enum WidgetState
+{
+	Normal,
+	Active,
+	Passive
+}

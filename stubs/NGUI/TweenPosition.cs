@@ -1,0 +1,18 @@
+// Stand-in for NGUI's TweenPosition: moves the local position.
+using UnityEngine;
+
+public class TweenPosition : UITweener {
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished) {
+		transform.localPosition = from + (to - from) * factor;
+	}
+
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) {
+		TweenPosition comp = Begin<TweenPosition>(go, duration);
+		comp.from = go.transform.localPosition;
+		comp.to = pos;
+		return comp;
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UI2DSprite: a widget showing a Unity sprite.
+using UnityEngine;
+
+public class UI2DSprite : UIWidget {
+	public Sprite sprite2D;
+}

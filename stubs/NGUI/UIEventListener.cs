@@ -1,0 +1,19 @@
+// Stand-in for NGUI's UIEventListener: a click on its object calls onClick.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour {
+	public delegate void VoidDelegate(GameObject go);
+
+	public VoidDelegate onClick;
+
+	void OnClick() {
+		if (onClick != null) {
+			onClick(gameObject);
+		}
+	}
+
+	public static UIEventListener Get(GameObject go) {
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		return listener != null ? listener : go.AddComponent<UIEventListener>();
+	}
+}

@@ -1,0 +1,110 @@
+// Stand-in for Unity's renderers, cameras, colliders and audio: they keep their state, draw nothing,
+// and a sound "plays" by being recorded in PlayerLoop.Sounds.
+using System.Linq;
+
+namespace UnityEngine {
+	public class Renderer : Behaviour {
+		public Material sharedMaterial;
+		public int sortingOrder;
+		private Material instance;
+
+		public Material material {
+			get {
+				if (instance == null) {
+					instance = sharedMaterial == null ? new Material() : new Material(sharedMaterial);
+				}
+				return instance;
+			}
+			set { instance = value; }
+		}
+
+		public virtual Bounds bounds {
+			get { return new Bounds(transform.position, transform.lossyScale); }
+		}
+	}
+
+	public class SpriteRenderer : Renderer {
+		public Sprite sprite;
+		public Color color = Color.white;
+
+		public override Bounds bounds {
+			get { return sprite == null ? new Bounds(transform.position, Vector3.zero) : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale)); }
+		}
+	}
+
+	public class MeshRenderer : Renderer {
+	}
+
+	public class MeshFilter : Component {
+		public Mesh sharedMesh = new Mesh();
+
+		public Mesh mesh {
+			get { return sharedMesh; }
+			set { sharedMesh = value; }
+		}
+	}
+
+	public class TextMesh : Component {
+		public string text = "";
+	}
+
+	public class Camera : Behaviour {
+		public float orthographicSize = 5;
+		public bool orthographic = true;
+
+		public static Camera main {
+			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
+		}
+
+		public float aspect {
+			get { return (float)Screen.width / Screen.height; }
+		}
+	}
+
+	public class Collider : Behaviour {
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 size = Vector3.one;
+		public Vector3 center;
+	}
+
+	public class Collider2D : Behaviour {
+	}
+
+	public class BoxCollider2D : Collider2D {
+		public Vector2 size = Vector2.one;
+	}
+
+	public class AudioSource : Behaviour {
+		public AudioClip clip;
+		public float volume = 1;
+		public bool loop;
+		public bool mute;
+
+		public bool isPlaying { get; private set; }
+
+		public void Play() {
+			isPlaying = true;
+			Record(clip);
+		}
+
+		public void Stop() {
+			isPlaying = false;
+		}
+
+		public void PlayOneShot(AudioClip sound, float volumeScale = 1) {
+			Record(sound);
+		}
+
+		public static void PlayClipAtPoint(AudioClip sound, Vector3 position, float volumeScale = 1) {
+			Record(sound);
+		}
+
+		private static void Record(AudioClip sound) {
+			if (sound != null) {
+				PlayerLoop.Sounds.Add(sound.name);
+			}
+		}
+	}
+}
