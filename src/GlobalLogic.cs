@@ -1,6 +1,23 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class GlobalLogic {
+	/// <summary>
+	/// One popup a bonus, in turn: the daily bonus in DailyBonusPopup when the scene has it, the
+	/// others by their reward.
+	/// </summary>
+	public static void ShowGiftsAndBonusesPopup(List<BonusResponse> bonuses) {
+		foreach (BonusResponse bonus in bonuses) {
+			if (bonus.day >= 0 && PrefabLibrary.PopupExists(typeof(DailyBonusPopup))) {
+				DailyBonusPopup.ShowPopup(bonus);
+			} else if (bonus.rewardType == RewardType.RUBIES) {
+				GuiBase.AddPopupQueue(() => BonusPopupRuby.ShowPopup(bonus));
+			} else {
+				GuiBase.AddPopupQueue(() => BonusPopupGold.ShowPopup(bonus));
+			}
+		}
+	}
+
 	private static bool paused;
 
 	public static void Pause() {

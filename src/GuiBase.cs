@@ -64,7 +64,7 @@ public static class GuiBase {
 	public static void UpdateResourceListeners(ResourceType resourceType, string reason) {
 		Debug.Log("UpdateResourceListeners " + resourceType + ": " + reason);
 		foreach (IngamePopup popup in IngamePopup.popups.ToArray()) {
-			popup.SendMessage("UpdateResources", SendMessageOptions.DontRequireReceiver);
+			popup.gameObject.SendMessage("UpdateResources", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -1,7 +1,47 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Services;
 
 public static class Integration
 {
+	/// <summary>
+	/// Asks the game server for the bonuses due; they go into the wallet and are shown.
+	/// </summary>
+	public static void Init()
+	{
+		UIUtils.SetTimeout(() =>
+		{
+			List<BonusResponse> bonuses = new List<BonusResponse>();
+			foreach (GameServer.Bonus bonus in GameServer.TakeBonuses())
+			{
+				Wealth.Add((WealthType)Enum.Parse(typeof(WealthType), bonus.kind), bonus.amount);
+				bonuses.Add(new BonusResponse { rewardType = (RewardType)Enum.Parse(typeof(RewardType), bonus.kind), amount = bonus.amount, name = bonus.name, day = bonus.day });
+			}
+			if (bonuses.Any(bonus => bonus.rewardType == RewardType.RUBIES) && IntegrationCallbacks.OnRubiesChanged != null)
+			{
+				IntegrationCallbacks.OnRubiesChanged();
+			}
+			if (bonuses.Count > 0 && IntegrationCallbacks.ShowGiftsAndBonusesPopup != null)
+			{
+				IntegrationCallbacks.ShowGiftsAndBonusesPopup(bonuses);
+			}
+		}, 500, "GameServerBonuses");
+	}
+
+	/// <summary>
+	/// The network's leaderboards are there for a player logged in with google.
+	/// </summary>
+	public static bool EnabledLeaderboards()
+	{
+		return SocialNetwork.Network() == "google";
+	}
+
+	public static void ShowLeaderboard(Campaign campaign, int levelIndex)
+	{
+		BigConfirmPopup.ShowPopup(string.Format(Localization.Get("LeaderboardTitle"), new CampaignLevelIndex(campaign, levelIndex).GetTotalIndex()) + "\n" + FriendsScores.GetScoresText(campaign, levelIndex));
+	}
+
 	public static bool ConvertRubies(int rubies)
 	{
 		return Exchange(rubies, WealthType.GOLD, rubies * RubySetup.RubiesToGoldRatio);

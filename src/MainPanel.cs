@@ -1,1 +1,7 @@
-public class MainPanel { }
+using UnityEngine;
+
+/// <summary>
+/// The part of a popup that slides in and out.
+/// </summary>
+public class MainPanel : MonoBehaviour {
+}

@@ -1,1 +1,6 @@
-public enum MonsterKind { }
+public enum MonsterKind
+{
+	None,
+	Goblin,
+	Troll
+}

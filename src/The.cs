@@ -14,4 +14,6 @@ public static class The
 	public static Progress progress;
 
 	public static PaymentService paymentService = new PaymentService();
+
+	public static GameConfig config = new GameConfig();
 }
