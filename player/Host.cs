@@ -54,6 +54,10 @@ public static class Host {
 			case "wait":
 				PlayerLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
+			case "screen":
+				Screen.SetResolution(int.Parse(words[1]), int.Parse(words[2]), false);
+				PlayerLoop.RunFrame();
+				break;
 			case "call":
 				output.Append(Call(words[1], words.Skip(2).ToArray()));
 				PlayerLoop.RunFrame();

@@ -602,7 +602,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
     }
     protected virtual void KillEffect() {
         iTween.ScaleTo(base.gameObject, UnityEngine.Vector3.zero, 0.8f);
-        UnityEngine.Instantiate(GamePrefabs.instance.starParticles, base.transform.position, UnityEngine.Quaternion.identity);
+        UnityEngine.Object.Instantiate(GamePrefabs.instance.starParticles, base.transform.position, UnityEngine.Quaternion.identity);
     }
     /// <summary>
     /// The deferred burn check waits until the game is ready and this piece is not hard-locked.
@@ -848,7 +848,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
         if (this.cage) {
             this.cage = false;
             SoundUtils.PlaySound(SoundFxManager.instance.destroyOfCage, 1);
-            UnityEngine.Instantiate(GamePrefabs.instance.starParticles, base.transform.position, UnityEngine.Quaternion.identity);
+            UnityEngine.Object.Instantiate(GamePrefabs.instance.starParticles, base.transform.position, UnityEngine.Quaternion.identity);
             Destroy(this.cageObject);
             OnCageRemoved();
         }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A friend to pick in the friends popups: avatar, name and a checkbox (a click on the button
-/// flips it). The button takes the friend's uid as its name. The checked state belongs to the
-/// friend shown: a new friend on a checked button is reported checked, the one replaced unchecked.
+/// A friend to pick in the friends popups: avatar, name and a checkbox, which takes the friend's
+/// uid as its name. The checked state belongs to the friend shown: a new friend on a checked
+/// button is reported checked, the one replaced unchecked.
 /// </summary>
 public class FriendButton : MonoBehaviour
 {
@@ -26,7 +26,7 @@ public class FriendButton : MonoBehaviour
 		{
 			return;
 		}
-		gameObject.name = info.uid;
+		checkbox.gameObject.name = info.uid;
 		nameLabel.text = info.name;
 		avatar.width = width;
 		avatar.height = height;

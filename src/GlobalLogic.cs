@@ -46,6 +46,16 @@ public static class GlobalLogic {
 	}
 
 	/// <summary>
+	/// Outside the normal game the boosters are handed out free and last only until the map.
+	/// </summary>
+	public static void ClearTempBoosters() {
+		if (The.gameKind != GameKind.NORMAL) {
+			Saves.CheckProgress();
+			The.progress.boosters.Clear();
+		}
+	}
+
+	/// <summary>
 	/// With cheats on, F5 reloads the scene.
 	/// </summary>
 	public static void Cheats() {
@@ -62,5 +72,21 @@ public static class GlobalLogic {
 	public static int GetLimitUsingDynamicDifficulty(LevelConfig level, int limit) {
 		int failures = Mathf.Min(PlayerPrefs.GetInt("level" + level.IndexTotal + "failed"), GlobalSetup.GetInt("dynamicDifficultyMaxFailures"));
 		return limit + limit * failures * GlobalSetup.GetInt("dynamicDifficultyStep") / 100;
+	}
+
+	/// <summary>
+	/// Adds boosters to the save; a negative count uses them.
+	/// </summary>
+	public static void BuyBooster(SpellKind spellKind, int count) {
+		Saves.CheckProgress();
+		The.progress.boosters[spellKind] = GetBoosterCount(spellKind) + count;
+		Saves.SaveProgress();
+	}
+
+	public static int GetBoosterCount(SpellKind spellKind) {
+		Saves.CheckProgress();
+		int count;
+		The.progress.boosters.TryGetValue(spellKind, out count);
+		return count;
 	}
 }

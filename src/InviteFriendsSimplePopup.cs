@@ -10,7 +10,7 @@ public class InviteFriendsSimplePopup : IngamePopup
 	public static void ShowPopup(Action onCloseAction = null)
 	{
 		// Queued through AddPopupQueue, so it waits its turn behind other popups.
-		AddPopupQueue(() => ShowPopupInternal(onCloseAction));
+		GuiBase.AddPopupQueue(() => ShowPopupInternal(onCloseAction));
 	}
 	
 	public static bool PopupExists()

@@ -1,1 +1,31 @@
-public enum ItemKind { }
+public enum ItemKind
+{
+	None,
+	Normal,
+	Bomb,
+	Spring,
+	LaserLeft,
+	LaserUp,
+	LaserRight,
+	LaserDown,
+	Balloon,
+	Quad,
+	Lock,
+	Key,
+	Animal,
+	Harvest,
+	Diamond,
+	PetBox,
+	EmptyCage,
+	Obstacle,
+	StaticObstacle,
+	Creme,
+	CremeDouble,
+	Toy,
+	Gold1Creme,
+	Gold2Creme,
+	Gold3Creme,
+	Gold1CremeDouble,
+	Gold2CremeDouble,
+	Gold3CremeDouble
+}

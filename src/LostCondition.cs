@@ -1,1 +1,6 @@
-public enum LostCondition { }
+public enum LostCondition
+{
+	ManualLost,
+	NoMoves,
+	NoTime
+}

@@ -10,6 +10,9 @@ public class Progress
     public int gold;
     public int stars;
     public List<ArtifactKind> artifacts = new List<ArtifactKind>();
+    public Dictionary<SpellKind, int> boosters = new Dictionary<SpellKind, int>();
+    public bool noAds;
+    public bool premium;
 
     public static Progress CreateDefaultSave()
     {

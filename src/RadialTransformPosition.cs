@@ -9,7 +9,7 @@ public class RadialTransformPosition : MonoBehaviour {
 	public float endAngle;
 
 	public void SetRadialPosition(Transform target, float perc) {
-		float angle = Mathf.Lerp(startAngle, endAngle, perc) * Mathf.Deg2Rad;
+		float angle = Mathf.Lerp(startAngle, endAngle, perc) * Mathf.PI / 180;
 		target.localPosition = transform.localPosition + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * radius;
 	}
 }

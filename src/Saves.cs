@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class Saves
 {
-    private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+    private static JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
     private static string GetPath()
     {

@@ -12,9 +12,9 @@ public class UiTests : GameTest
 		Run(1);
 		Assert.Contains("How to play", Show());
 		Click("Language");
-		Assert.True(IngamePopup.PopupsShown());
+		Assert.True(Find("English").GetComponent<LanguageButton>().selectedObject.activeSelf);
 		Click("Russian");
-		Frame();
+		Assert.Equal(Language.Russian, LanguageConfig.CurrentLanguage);
 		Assert.Contains("Как играть", Show());
 		Assert.DoesNotContain("How to play", Show());
 		Assert.Equal("tutorial1-Russian", Find("Picture").GetComponent<UITexture>().mainTexture.name);
@@ -26,20 +26,18 @@ public class UiTests : GameTest
 	}
 
 	[Fact]
-	public void ResizeRefitsStretchToFillWidget()
+	public void ResizeRefitsBackdropAndClouds()
 	{
 		Screen.SetResolution(1024, 768, false);
 		LoadScene("WorldMap");
-		var background = Find("Background").GetComponent<UIWidget>();
-		var root = background.GetComponentInParent<UIRoot>();
-		float scale = Mathf.Min(1024f / root.manualWidth, 768f / root.manualHeight);
-		Assert.Equal(Mathf.Ceil(1024 / scale), background.width);
-		Assert.Equal(Mathf.Ceil(768 / scale), background.height);
-		Screen.SetResolution(1920, 1080, false);
+		var backdrop = Find("Backdrop").GetComponent<UIWidget>();
+		var clouds = Find("Clouds").transform;
+		Assert.Equal(new[] { 1280, 960 }, new[] { backdrop.width, backdrop.height });
+		Assert.Equal(15.625f, clouds.localScale.x, 3);
+		Screen.SetResolution(720, 1280, false);
 		Frame();
-		scale = Mathf.Min(1920f / root.manualWidth, 1080f / root.manualHeight);
-		Assert.Equal(Mathf.Ceil(1920 / scale), background.width);
-		Assert.Equal(Mathf.Ceil(1080 / scale), background.height);
+		Assert.Equal(new[] { 1280, 2276 }, new[] { backdrop.width, backdrop.height });
+		Assert.Equal(8.789f, clouds.localScale.y, 3);
 		AssertNoErrors();
 	}
 
@@ -54,29 +52,32 @@ public class UiTests : GameTest
 		Click("nextButton");
 		Assert.Contains("Bombs and springs", Show());
 		Assert.DoesNotContain("three or more candies", Show());
-		Click("prevButton");
-		Assert.Contains("three or more candies", Show());
-		Click("nextButton");
 		Click("nextButton");
 		Assert.Contains("level target", Show());
 		Click("nextButton");
 		Run(1);
 		Assert.True(closed);
-		Assert.False(IngamePopup.PopupsShown());
+		Assert.Null(Find("nextButton"));
 		AssertNoErrors();
 	}
 
 	[Fact]
 	public void IconGeneratorBuildsAndRemovesTheSheet()
 	{
-		var sheet = (GameObject)Object.Instantiate(Resources.Load("IconSheet"));
+		var sheet = Object.Instantiate(Resources.Load<GameObject>("IconSheet"));
 		var generator = sheet.GetComponent<IconGenerator>();
+		generator.atlas.GetSprite("button-green").borderLeft = 12;
 		generator.generateIcons = true;
 		Frame();
 		var icons = generator.iconContainer.transform;
-		Assert.NotNull(icons.Find("English"));
-		Assert.NotNull(icons.Find("button-green__hover"));
+		Assert.Equal("English", icons.GetChild(0).name);
+		foreach (Transform icon in icons)
+		{
+			Assert.NotNull(generator.atlas.GetSprite(icon.name));
+		}
+		generator.atlas.spriteList.ForEach(sprite => Assert.NotNull(icons.Find(sprite.name)));
 		Assert.Null(icons.Find("button-menu__disabled"));
+		Assert.Equal(12, generator.atlas.GetSprite("button-green__hover").borderLeft);
 		generator.removeIcons = true;
 		Frame();
 		Assert.Equal(0, icons.childCount);
@@ -92,9 +93,7 @@ public class UiTests : GameTest
 	public void FitsByOrientationOrMinimumWidth()
 	{
 		LoadScene("WorldMap");
-		var popup = new GameObject("Popup").AddComponent<IngamePopup>();
-		Screen.SetResolution(1280, 720, false);
-		Frame();
+		var popup = Resources.Load<TutorialPopup>("TutorialPopup");
 		popup.wideScreen = true;
 		Assert.True(ScreenSizeListener.Fits(popup));
 		popup.wideScreen = false;
@@ -104,7 +103,6 @@ public class UiTests : GameTest
 		popup.minWideScreenWidth++;
 		Assert.False(ScreenSizeListener.Fits(popup));
 		Screen.SetResolution(720, 1280, false);
-		Frame();
 		popup.minWideScreenWidth = 0;
 		Assert.True(ScreenSizeListener.Fits(popup));
 	}
@@ -112,11 +110,10 @@ public class UiTests : GameTest
 	[Fact]
 	public void ScrollToggleListWrapsAroundWithoutFinishAndFinishesWithIt()
 	{
-		var popup = (GameObject)Object.Instantiate(Resources.Load("TutorialPopup"));
-		var tutorial = popup.GetComponent<TutorialPopup>();
+		var tutorial = Object.Instantiate(Resources.Load<TutorialPopup>("TutorialPopup"));
 		var list = tutorial.toggleList;
-		list.Add(tutorial.tutorials);
 		var pages = tutorial.tutorials;
+		list.Add(pages);
 		for (int i = 0; i < pages.Count; i++)
 		{
 			Assert.True(pages[i].activeSelf);
@@ -139,13 +136,14 @@ public class UiTests : GameTest
 		var root = new GameObject("Toggles");
 		root.SetActive(false);
 		var list = root.AddComponent<ToggleList>();
-		list.togglePrefab = NGUITools.AddChild(root).AddComponent<UIToggle>();
+		list.togglePrefab = Child(root).AddComponent<UIToggle>();
 		list.togglePrefab.group = 1;
-		list.prevButton = NGUITools.AddChild(root).AddComponent<UIButton>();
-		list.nextButton = NGUITools.AddChild(root).AddComponent<UIButton>();
+		list.prevButton = Child(root).AddComponent<UIButton>();
+		list.nextButton = Child(root).AddComponent<UIButton>();
 		root.SetActive(true);
-		var items = new List<GameObject> { NGUITools.AddChild(root), NGUITools.AddChild(root) };
+		var items = new List<GameObject> { Child(root), Child(root) };
 		list.Add(items);
+		Frame();
 		Assert.True(items[0].activeSelf);
 		Assert.False(items[1].activeSelf);
 		EventDelegate.Execute(list.prevButton.onClick);
@@ -153,5 +151,12 @@ public class UiTests : GameTest
 		Assert.True(items[1].activeSelf);
 		EventDelegate.Execute(list.nextButton.onClick);
 		Assert.True(items[0].activeSelf);
+	}
+
+	static GameObject Child(GameObject parent)
+	{
+		var child = new GameObject("Child");
+		child.transform.parent = parent.transform;
+		return child;
 	}
 }

@@ -8,7 +8,10 @@ public class EventDelegate {
 	public delegate void Callback();
 
 	Callback mCallback;
-	public bool oneShot;
+	bool oneShot;
+
+	EventDelegate() {
+	}
 
 	public EventDelegate(Callback call) {
 		mCallback = call;
@@ -19,19 +22,15 @@ public class EventDelegate {
 	}
 
 	// A callback on a destroyed component does not run, as in Unity.
-	public bool Execute() {
-		if (mCallback == null || mCallback.Target is UnityEngine.Object o && o == null) {
-			return false;
+	public void Execute() {
+		if (mCallback != null && !(mCallback.Target is UnityEngine.Object o && o == null)) {
+			mCallback();
 		}
-		mCallback();
-		return true;
 	}
 
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback, bool oneShot = false) {
-		EventDelegate del = new EventDelegate(callback) { oneShot = oneShot };
+	public static void Set(List<EventDelegate> list, Callback callback, bool oneShot = false) {
 		list.Clear();
-		list.Add(del);
-		return del;
+		list.Add(new EventDelegate(callback) { oneShot = oneShot });
 	}
 
 	public static void Execute(List<EventDelegate> list) {

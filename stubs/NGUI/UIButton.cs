@@ -6,16 +6,12 @@ public class UIButton : MonoBehaviour {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public GameObject tweenTarget;
 
-	// Like NGUI, the collider carries the enabled state when there is one.
+	// As in NGUI, the collider carries the state when there is one.
 	public bool isEnabled {
-		get {
-			Collider c = GetComponent<Collider>();
-			return enabled && (c == null || c.enabled);
-		}
+		get { return enabled && (collider == null || collider.enabled); }
 		set {
-			Collider c = GetComponent<Collider>();
-			if (c != null) {
-				c.enabled = value;
+			if (collider != null) {
+				collider.enabled = value;
 			} else {
 				enabled = value;
 			}

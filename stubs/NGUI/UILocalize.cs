@@ -4,10 +4,6 @@ using UnityEngine;
 public class UILocalize : MonoBehaviour {
 	public string key;
 
-	void Start() {
-		OnLocalize();
-	}
-
 	void OnEnable() {
 		OnLocalize();
 	}

@@ -4,11 +4,7 @@ public class UISprite : UIWidget {
 	public string spriteName;
 	public float fillAmount = 1f;
 
+	// Sprites here have no pixels, so the widget keeps its size.
 	public void MakePixelPerfect() {
-		UISpriteData data = atlas != null ? atlas.GetSprite(spriteName) : null;
-		if (data != null) {
-			width = data.width;
-			height = data.height;
-		}
 	}
 }

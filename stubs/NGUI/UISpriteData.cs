@@ -1,12 +1,7 @@
-// Stand-in for NGUI's UISpriteData: one sprite of an atlas, its size and borders.
-public class UISpriteData {
-	public string name;
-	public int width;
-	public int height;
-	public int borderLeft;
-	public int borderRight;
-	public int borderTop;
-	public int borderBottom;
+// Stand-in for NGUI's UISpriteData: one sprite of an atlas, by name, with its borders.
+// A view lists an atlas's sprites as blank assets: `spriteList += #star-active`.
+public class UISpriteData : UnityEngine.Object {
+	public int borderLeft, borderRight, borderTop, borderBottom;
 
 	public void CopyBorderFrom(UISpriteData sd) {
 		borderLeft = sd.borderLeft;

@@ -27,6 +27,11 @@ public class UIToggle : MonoBehaviour {
 		}
 	}
 
+	// As in NGUI, the first state is reported too, so off toggles hide their objects at start.
+	void Start() {
+		EventDelegate.Execute(onChange);
+	}
+
 	void OnEnable() {
 		list.Add(this);
 	}

@@ -65,7 +65,7 @@ public abstract class UITweener : MonoBehaviour {
 		comp.mFactor = 0f;
 		comp.duration = duration;
 		comp.delay = 0f;
-		comp.onFinished.Clear();
+		comp.onFinished = new List<EventDelegate>();
 		comp.enabled = true;
 		return comp;
 	}

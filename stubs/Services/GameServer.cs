@@ -75,7 +75,7 @@ namespace Services
 			Write(state);
 		}
 
-		public static List<string> Sent()
+		internal static List<string> Sent()
 		{
 			return Read().Where(pair => pair.Key == "sent").Select(pair => pair.Value).ToList();
 		}

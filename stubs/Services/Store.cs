@@ -1,9 +1,6 @@
 // Stands in for the platform store (in-app billing): every purchase answers unpaid; only a test's own call to PayNext makes one pay.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
-
-[assembly: InternalsVisibleTo("Tests")]
 
 namespace Services
 {

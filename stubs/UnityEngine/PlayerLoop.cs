@@ -46,16 +46,42 @@ namespace UnityEngine {
 			Log = new List<string>();
 			Sounds = new List<string>();
 			OpenedUrls = new List<string>();
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "Game" || a == typeof(PlayerLoop).Assembly)) {
-				foreach (Type type in assembly.GetTypes().Where(t => t != typeof(PlayerLoop) && !t.ContainsGenericParameters)) {
-					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral)) {
-						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-					}
-					type.TypeInitializer?.Invoke(null, null);
-				}
+			List<Type> types = new[] { typeof(PlayerLoop).Assembly, GameAssembly }.SelectMany(a => a.GetTypes())
+				.Where(t => t != typeof(PlayerLoop) && !t.ContainsGenericParameters && (t.TypeInitializer != null || t.GetFields(Statics).Any(f => !f.IsLiteral))).ToList();
+			foreach (Type type in types) {
+				Initialize(() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle));
+			}
+			foreach (FieldInfo field in types.SelectMany(t => t.GetFields(Statics)).Where(f => !f.IsLiteral && !f.IsInitOnly)) {
+				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			}
+			// A static constructor that reads another class's statics is tried again once that
+			// class has been set up anew.
+			for (int pass = 0; pass < 4 && types.Count > 0; pass++) {
+				types = types.Where(t => t.TypeInitializer != null && !Initialize(() => RerunStaticConstructor(t))).ToList();
 			}
 			Application.persistentDataPath = dataPath;
+			System.IO.Directory.CreateDirectory(dataPath);
 			PlayerPrefs.Load();
+		}
+
+		private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		private static bool Initialize(Action action) {
+			try {
+				action();
+				return true;
+			} catch (Exception) {
+				return false;
+			}
+		}
+
+		// Reflection will not run a static constructor twice, so a small method calls it.
+		private static void RerunStaticConstructor(Type type) {
+			System.Reflection.Emit.DynamicMethod method = new System.Reflection.Emit.DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+			System.Reflection.Emit.ILGenerator il = method.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			method.Invoke(null, null);
 		}
 
 		/// <summary>
@@ -100,6 +126,13 @@ namespace UnityEngine {
 
 		public static IEnumerable<GameObject> LiveObjects() {
 			return objects.Where(o => !o.destroyed).ToList();
+		}
+
+		/// <summary>
+		/// The game's scripts (the assembly named Game), loaded as Unity loads the project's scripts.
+		/// </summary>
+		internal static Assembly GameAssembly {
+			get { return Assembly.Load(new AssemblyName("Game")); }
 		}
 
 		internal static void Register(GameObject go) {

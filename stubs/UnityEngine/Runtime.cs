@@ -54,6 +54,10 @@ namespace UnityEngine {
 			Write("log", message);
 		}
 
+		public static void Log(object message, Object context) {
+			Write("log", message);
+		}
+
 		public static void LogWarning(object message) {
 			Write("warning", message);
 		}
@@ -177,6 +181,11 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width = 1280;
 		public static int height = 720;
+
+		public static void SetResolution(int width, int height, bool fullscreen) {
+			Screen.width = width;
+			Screen.height = height;
+		}
 	}
 
 	public static class Input {

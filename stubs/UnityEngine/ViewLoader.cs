@@ -117,6 +117,10 @@ namespace UnityEngine {
 				Component c = (Component)Activator.CreateInstance(type, true);
 				c.gameObject = go;
 				go.components.Add(c);
+				// As Unity's serializer does, a serialized list field starts empty, not null.
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(x => x.GetValue(c) == null && x.FieldType.IsGenericType && x.FieldType.GetGenericTypeDefinition() == typeof(List<>))) {
+					f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				}
 			}
 			foreach (Node child in node.children) {
 				Create(child, go.transform, all);
@@ -125,7 +129,7 @@ namespace UnityEngine {
 		}
 
 		internal static Type FindType(string name) {
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
+			foreach (Assembly assembly in new[] { PlayerLoop.GameAssembly, typeof(ViewLoader).Assembly }) {
 				Type type = assembly.GetType(name) ?? assembly.GetType("UnityEngine." + name);
 				if (type != null && typeof(Component).IsAssignableFrom(type)) {
 					return type;
@@ -381,7 +385,7 @@ namespace UnityEngine {
 				}
 				return copy;
 			}
-			if (type.IsSerializable && type.Namespace == null) {
+			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace == null) {
 				object copy = Activator.CreateInstance(type, true);
 				map[value] = copy;
 				CopyFields(value, copy, type, map);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Plain content: nothing to clear.
+/// </summary>
+public class NormalContent : CellContent
+{
+}

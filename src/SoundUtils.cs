@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class SoundUtils
+{
+	public static void PlaySound(AudioClip clip, float volume)
+	{
+		if (clip != null)
+		{
+			AudioSource.PlayClipAtPoint(clip, Vector3.zero, volume);
+		}
+	}
+}

@@ -1,0 +1,295 @@
+using UnityEngine;
+using Xunit;
+
+public class ScreensTests : GameTest
+{
+	/// <summary>
+	/// The map's Play button opens level 1, and a second later its MissionPopup is in place.
+	/// </summary>
+	private void PlayFirstLevel()
+	{
+		StartGame();
+		Click("PlayButton");
+		Run(1);
+	}
+
+	private int Depth(string popup)
+	{
+		return Find(popup).GetComponent<UIPanel>().depth;
+	}
+
+	/// <summary>
+	/// Burns the three red candies of level 1's bottom row.
+	/// </summary>
+	private void BurnReds()
+	{
+		Tap(0, 5);
+		Run(1);
+	}
+
+	private void RunUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 900 && !done(); i++)
+		{
+			Frame();
+		}
+	}
+
+	[Fact]
+	public void PopupsStackPauseTheBoardAndTakeTheBackKey()
+	{
+		PlayFirstLevel();
+		Assert.Equal(790, Depth("MissionPopup"));
+		Assert.True(GlobalLogic.IsPaused());
+		Assert.Equal(0f, Time.timeScale);
+		Tap(0, 5);
+		Assert.Equal(15, The.gameLogic.movesLeft);
+		bool closed = false;
+		ConfirmPopup.ShowPopup("Sure?", () => closed = true);
+		Run(0.5f);
+		Assert.Equal(1080, Depth("ConfirmPopup"));
+		Assert.StartsWith("[popup ConfirmPopup]", Show());
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		Assert.True(closed);
+		Assert.Null(Find("ConfirmPopup"));
+		Assert.True(Find("MissionPopup").GetComponent<MissionPopup>().IsActive());
+		Assert.True(GlobalLogic.IsPaused());
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		Assert.Null(Find("MissionPopup"));
+		Assert.False(GlobalLogic.IsPaused());
+		BurnReds();
+		Assert.Equal(14, The.gameLogic.movesLeft);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ConfirmPopupsWithOneOrTwoButtonsAndTheirFallbacks()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		bool confirmed = false;
+		bool closed = false;
+		ConfirmPopup.ShowPopup("Buy it?", "Yes", () => confirmed = true, () => closed = true);
+		Run(0.5f);
+		Assert.Contains("\"Buy it?\"", Show());
+		Click("ConfirmButton");
+		Run(0.5f);
+		Assert.True(confirmed);
+		Assert.False(closed);
+		Assert.False(IngamePopup.PopupsShown());
+		BigConfirmPopup.ShowPopup("Done");
+		Run(0.5f);
+		Assert.StartsWith("[popup BigConfirmPopup]", Show());
+		Assert.Null(Find("ConfirmButton"));
+		Assert.Equal(0f, Find("CloseButton").transform.localPosition.x);
+		Click("CloseButton");
+		SmallItemPopup.ShowPopup("ruby-icon", "5 rubies");
+		Run(0.5f);
+		Assert.Contains("sprite ruby-icon", Show());
+		Click("CloseButton");
+		Run(0.5f);
+		Object.FindObjectOfType<PrefabConfig>().popups.RemoveAll(p => p.name == "SmallItemPopup" || p.name == "BigConfirmPopup");
+		SmallItemPopup.ShowPopup("ruby-icon", "7 rubies", () => closed = true);
+		Run(0.5f);
+		Assert.StartsWith("[popup ConfirmPopup]", Show());
+		Assert.Contains("\"7 rubies\"", Show());
+		Click("CloseButton");
+		Run(0.5f);
+		Assert.True(closed);
+		BigConfirmPopup.ShowPopup("Big");
+		Run(0.5f);
+		Assert.StartsWith("[popup ConfirmPopup]", Show());
+		Assert.Equal(2, PlayerLoop.Errors.Count);
+		Assert.Contains("SmallItemPopup not found", PlayerLoop.Errors[0]);
+	}
+
+	[Fact]
+	public void MissionPopupClosesItselfAndStaysAwayFromALoss()
+	{
+		PlayFirstLevel();
+		string screen = Show();
+		Assert.StartsWith("[popup MissionPopup]", screen);
+		Assert.Contains("\"Level 1\"", screen);
+		Assert.Contains("\"" + The.level.GetShortTargetText() + "\"", screen);
+		Run(1.5f);
+		Assert.NotNull(Find("MissionPopup"));
+		Run(1);
+		Assert.Null(Find("MissionPopup"));
+		Assert.False(GlobalLogic.IsPaused());
+		The.gameLogic.Lose(LostCondition.NoMoves, null);
+		MissionPopup.ShowPopup(The.level);
+		Run(0.5f);
+		Assert.Null(Find("MissionPopup"));
+		Assert.StartsWith("[popup LiveLostPopup]", Show());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WinLevelPopupCountsUpLightsTheStarsAndGoesOn()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		The.gameLogic.movesLeft = 1;
+		The.gameLogic.AddScoreNoMult(200, null, ColorKind.Red);
+		Tap(0, 5);
+		RunUntil(() => Find("PreWinLevelPopup") != null);
+		int score = (int)The.gameLogic.score;
+		Assert.StartsWith("[popup PreWinLevelPopup]", Show());
+		Assert.Contains("\"" + Localization.Get("ScoreReached") + "\"", Show());
+		RunUntil(() => Find("WinLevelPopup") != null);
+		Assert.StartsWith("[popup WinLevelPopup]", Show());
+		Assert.Contains("\"Level 1 completed!\"", Show());
+		Assert.Contains("\"Best: " + score + "\"", Show());
+		Assert.Equal(score, ProgressLogic.GetLevelScores(Campaign.Meadow, 1));
+		UISprite star1 = Find("star1").GetComponent<UISprite>();
+		UISprite star2 = Find("star2").GetComponent<UISprite>();
+		RunUntil(() => star1.color.Equals(Color.white));
+		Assert.NotEqual(Color.white, star2.color);
+		Run(2);
+		Assert.Equal(Color.white, star2.color);
+		Assert.NotEqual(Color.white, Find("star3").GetComponent<UISprite>().color);
+		Assert.Equal(score.ToString(), Find("scoreLabel").GetComponent<UILabel>().text);
+		Click("NextButton");
+		Assert.Equal(2, The.level.Index);
+		Run(1);
+		Assert.Equal(790, Depth("MissionPopup"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void QuitMissionPopupRestartsOrEndsAndLoseLevelPopupCountsFailures()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		Key(KeyCode.Escape);
+		Frame();
+		Run(0.5f);
+		Assert.StartsWith("[popup QuitMissionPopup]", Show());
+		Click("RestartButton");
+		Run(3);
+		string screen = Show();
+		Assert.StartsWith("[popup LoseLevelPopup]", screen);
+		Assert.Contains("\"Level 1 failed\"", screen);
+		Assert.Contains("\"" + The.level.GetLostTargetText(LostCondition.ManualLost) + "\"", screen);
+		Assert.Equal(1, PlayerPrefs.GetInt("level1failed"));
+		Click("PlayButton");
+		Run(1);
+		Assert.Equal(16, The.gameLogic.movesLeft);
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		Key(KeyCode.Escape);
+		Frame();
+		Run(0.5f);
+		Click("EndButton");
+		Run(3);
+		Click("ToMapButton");
+		Assert.Equal("WorldMap", Application.loadedLevelName);
+		Assert.Equal(2, PlayerPrefs.GetInt("level1failed"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ScorePanelFollowsTheScore()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		ScorePanel panel = Find("ScorePanel").GetComponent<ScorePanel>();
+		The.gameLogic.AddScoreNoMult(120, null, ColorKind.Red);
+		BurnReds();
+		int score = (int)The.gameLogic.score;
+		Assert.Equal(score.ToString(), panel.score.text);
+		Assert.Equal(score / 300f, panel.progressBarReal.value, 3);
+		Assert.Equal(Color.white, panel.star1.color);
+		Assert.NotEqual(Color.white, panel.star3.color);
+		Assert.Equal(450 * 2 / 3f - 230, panel.star2.transform.localPosition.x, 2);
+		Assert.Equal(220f, panel.star3.transform.localPosition.x, 2);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void PopupsOpenedOnTopAreTiledAndStackedByDepth()
+	{
+		PlayFirstLevel();
+		ConfirmPopup.ShowPopup("One");
+		Run(0.5f);
+		SmallItemPopup.ShowPopup("ruby-icon", "Two");
+		Run(0.5f);
+		Assert.Equal(new Vector3(40, 40, 0), Find("MissionPopup").transform.localPosition);
+		Assert.Equal(new Vector3(20, 20, 0), Find("ConfirmPopup").transform.localPosition);
+		Assert.Equal(Vector3.zero, Find("SmallItemPopup").transform.localPosition);
+		Assert.Equal(1370, Depth("SmallItemPopup"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void APopupLeavesAPauseItDidNotMake()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		GlobalLogic.Pause();
+		ConfirmPopup.ShowPopup("Paused");
+		Run(0.5f);
+		Click("CloseButton");
+		Run(0.5f);
+		Assert.True(GlobalLogic.IsPaused());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ScoreStarsLightAtEachThreshold()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		ScorePanel panel = Find("ScorePanel").GetComponent<ScorePanel>();
+		UISprite[] stars = { panel.star1, panel.star2, panel.star3 };
+		for (int reached = 0; reached <= 3; reached++)
+		{
+			int needed = reached == 0 ? 99 : The.level.GetNeededScoreFor(reached);
+			The.gameLogic.AddScoreNoMult(needed - (int)The.gameLogic.score, null, ColorKind.Red);
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Equal(i < reached ? Color.white : new Color(0.5f, 0.5f, 0.5f, 0.5f), stars[i].color);
+			}
+		}
+		Assert.Contains(The.level, ProgressLogic.gotStar3);
+		Assert.Contains("\"Third star!\"", Show());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TimedLevelShowsMinutesAndSecondsAndLosesStars()
+	{
+		StartGame();
+		ScenesLogic.LoadLevel(CampaignConfig.GetCampaign(Campaign.Castle).Levels[2]);
+		Run(1);
+		ScorePanel panel = Find("ScorePanel").GetComponent<ScorePanel>();
+		Assert.Equal("1:00", panel.score.text);
+		Key(KeyCode.Escape);
+		RunUntil(() => The.gameLogic.timeLeft < 38.5f);
+		Assert.Equal("0:39", panel.score.text);
+		Assert.Equal("star-active", panel.star2.spriteName);
+		Assert.Equal("star-passive", panel.star3.spriteName);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheBackKeyOnWinLevelPopupQuitsToTheMap()
+	{
+		PlayFirstLevel();
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		WinLevelPopup.ShowPopup();
+		Run(4);
+		Key(KeyCode.Escape);
+		Assert.Equal("WorldMap", Application.loadedLevelName);
+		AssertNoErrors();
+	}
+}
