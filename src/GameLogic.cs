@@ -105,7 +105,7 @@ public class GameLogic : MonoBehaviour
 		LevelConfig level = The.level;
 		int columns = level.map[0].Length;
 		int rows = level.map.Count;
-		The.section = new Section { numberOfColumns = columns, numberOfRows = rows };
+		The.section = new Section { numberOfColumns = columns };
 		MaxSize = Mathf.Max(columns, rows);
 		maxVisibleRow = rows - 1;
 		addShiftColumns = -(columns - 1) / 2f;
@@ -201,7 +201,7 @@ public class GameLogic : MonoBehaviour
 			settled = true;
 			OnSettled();
 		}
-		if (settled && !ended && hint.Count == 0 && Time.time - hintTimerStart >= HintDelay && Chain.IsEmpty() && !IngamePopup.PopupsShown())
+		if (settled && !ended && hint.Count == 0 && Time.time - hintTimerStart >= HintDelay && Chain.IsEmpty())
 		{
 			List<CandyObject> group = FindBestGroup();
 			if (group != null)
@@ -216,11 +216,12 @@ public class GameLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A timed level counts down while no popup shows; running out wakes the settle check.
+	/// A timed level counts down in game time, which stops while a popup pauses the game; running
+	/// out wakes the settle check.
 	/// </summary>
 	private void UpdateTime()
 	{
-		if (The.level.TimeLimit <= 0 || timeLeft <= 0 || IngamePopup.PopupsShown())
+		if (The.level.TimeLimit <= 0 || timeLeft <= 0)
 		{
 			return;
 		}

@@ -33,10 +33,6 @@ public static class GlobalSetup {
 		return int.Parse(Get(key), CultureInfo.InvariantCulture);
 	}
 
-	public static float GetFloat(string key) {
-		return float.Parse(Get(key), CultureInfo.InvariantCulture);
-	}
-
 	public static bool GetBool(string key) {
 		return bool.Parse(Get(key));
 	}

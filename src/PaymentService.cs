@@ -2,6 +2,9 @@ using System;
 using System.Linq;
 using Services;
 
+/// <summary>
+/// The store's side: the ruby packs on sale (those with a base value) and the purchase itself.
+/// </summary>
 public class PaymentService
 {
 	public PurchaseKind[] ListAvailableForSellRubiesPacks()

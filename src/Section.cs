@@ -4,6 +4,4 @@
 public class Section
 {
 	internal int numberOfColumns;
-
-	internal int numberOfRows;
 }

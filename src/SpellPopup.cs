@@ -1,5 +1,8 @@
 using System;
 
+/// <summary>
+/// One booster's row (BuySpellButton): the count owned, buying a pack and casting it.
+/// </summary>
 public class SpellPopup : IngamePopup
 {
 	public BuySpellButton spellButton;

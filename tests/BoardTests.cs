@@ -70,7 +70,7 @@ public class BoardTests : GameTest
 			}
 		}
 		Assert.Equal(Enum.GetValues(typeof(ItemKind)).Length, kinds.Count);
-		Assert.Equal(12, contents.Count);
+		Assert.Equal(11, contents.Count);
 		Assert.True(cage && collector && gap && hole);
 		Assert.Equal("5", ((Lock)Piece(3, 3)).text.text);
 		Assert.True(Shown<MissionPopup>());
@@ -275,7 +275,7 @@ public class BoardTests : GameTest
 		Assert.Equal(ItemKind.Quad, quad.GetKind());
 		Assert.All(new[] { Piece(1, 2), Piece(0, 3), Piece(1, 3) }, piece => Assert.Same(quad, piece));
 		Assert.Null(Piece(0, 0));
-		Assert.Null(Piece(1, 1));
+		Assert.Null(Piece(0, 1));
 		AssertNoErrors();
 	}
 

@@ -147,11 +147,11 @@ public class ScreensTests : GameTest
 		Assert.Equal(score, ProgressLogic.GetLevelScores(Campaign.Meadow, 1));
 		UISprite star1 = Find("star1").GetComponent<UISprite>();
 		UISprite star2 = Find("star2").GetComponent<UISprite>();
-		RunUntil(() => star1.color.Equals(Color.white));
-		Assert.NotEqual(Color.white, star2.color);
+		RunUntil(() => star1.spriteName == "star");
+		Assert.Equal("star__pressed", star2.spriteName);
 		Run(2);
-		Assert.Equal(Color.white, star2.color);
-		Assert.NotEqual(Color.white, Find("star3").GetComponent<UISprite>().color);
+		Assert.Equal("star", star2.spriteName);
+		Assert.Equal("star__disabled", Find("star3").GetComponent<UISprite>().spriteName);
 		Assert.Equal(score.ToString(), Find("scoreLabel").GetComponent<UILabel>().text);
 		Click("NextButton");
 		Assert.Equal(2, The.level.Index);
@@ -205,8 +205,8 @@ public class ScreensTests : GameTest
 		int score = (int)The.gameLogic.score;
 		Assert.Equal(score.ToString(), panel.score.text);
 		Assert.Equal(score / 300f, panel.progressBarReal.value, 3);
-		Assert.Equal(Color.white, panel.star1.color);
-		Assert.NotEqual(Color.white, panel.star3.color);
+		Assert.Equal("star-active", panel.star1.spriteName);
+		Assert.Equal("star-passive", panel.star3.spriteName);
 		Assert.Equal(450 * 2 / 3f - 230, panel.star2.transform.localPosition.x, 2);
 		Assert.Equal(220f, panel.star3.transform.localPosition.x, 2);
 		AssertNoErrors();
@@ -256,7 +256,7 @@ public class ScreensTests : GameTest
 			The.gameLogic.AddScoreNoMult(needed - (int)The.gameLogic.score, null, ColorKind.Red);
 			for (int i = 0; i < 3; i++)
 			{
-				Assert.Equal(i < reached ? Color.white : new Color(0.5f, 0.5f, 0.5f, 0.5f), stars[i].color);
+				Assert.Equal(i < reached ? "star-active" : "star-passive", stars[i].spriteName);
 			}
 		}
 		Assert.Contains(The.level, ProgressLogic.gotStar3);

@@ -7,11 +7,12 @@ using Xunit;
 public class ShopTests : GameTest
 {
 	/// <summary>
-	/// The map's start with the given rubies in the wallet.
+	/// The map's start, once the day's bonus has landed, with the given rubies in the wallet.
 	/// </summary>
 	private void StartWithRubies(int rubies)
 	{
 		StartGame();
+		Run(1);
 		Wealth.Add(WealthType.RUBIES, rubies);
 	}
 
@@ -68,7 +69,8 @@ public class ShopTests : GameTest
 	public void S2_RubiesForTheMissingGoldOrTheShop()
 	{
 		StartWithRubies(20);
-		BuyGoldScreenNew.ShowPopup(Wealth.Get(WealthType.GOLD) + 151);
+		int gold = ProgressLogic.GetCurrentGold();
+		BuyGoldScreenNew.ShowPopup(gold + 151);
 		Run(1);
 		BuyGoldScreenNew popup = Popup<BuyGoldScreenNew>();
 		Assert.Equal("16 [ruby]", popup.rubyCount.text);
@@ -76,7 +78,7 @@ public class ShopTests : GameTest
 		Click("exchangeButton");
 		Run(1);
 		Assert.Equal(4, Wealth.Get(WealthType.RUBIES));
-		Assert.Equal(160, ProgressLogic.GetCurrentGold());
+		Assert.Equal(gold + 160, ProgressLogic.GetCurrentGold());
 		Assert.Equal("You got 160 gold!", SmallItemText());
 		Click("CloseButton");
 		Run(1);
@@ -87,7 +89,7 @@ public class ShopTests : GameTest
 		Run(1);
 		Assert.NotNull(Find("BuyScreenNew"));
 		Assert.Equal(4, Wealth.Get(WealthType.RUBIES));
-		Assert.Equal(160, ProgressLogic.GetCurrentGold());
+		Assert.Equal(gold + 160, ProgressLogic.GetCurrentGold());
 		AssertNoErrors();
 	}
 
@@ -95,6 +97,7 @@ public class ShopTests : GameTest
 	public void S2_GoldPacksForRubies()
 	{
 		StartWithRubies(60);
+		int gold = ProgressLogic.GetCurrentGold();
 		BuyGoldBigScreenNew.ShowPopup();
 		Run(2);
 		Assert.Equal("550 [gold]", Label("MediumPack", "Money"));
@@ -103,7 +106,7 @@ public class ShopTests : GameTest
 		Click("MediumPack");
 		Run(1);
 		Assert.Equal(10, Wealth.Get(WealthType.RUBIES));
-		Assert.Equal(550, ProgressLogic.GetCurrentGold());
+		Assert.Equal(gold + 550, ProgressLogic.GetCurrentGold());
 		Assert.Equal("You got 550 gold!", SmallItemText());
 		Click("CloseButton");
 		Run(1);
@@ -113,7 +116,7 @@ public class ShopTests : GameTest
 		Click("BigPack");
 		Run(1);
 		Assert.NotNull(Find("BuyScreenNew"));
-		Assert.Equal(550, ProgressLogic.GetCurrentGold());
+		Assert.Equal(gold + 550, ProgressLogic.GetCurrentGold());
 		AssertNoErrors();
 	}
 
@@ -121,12 +124,13 @@ public class ShopTests : GameTest
 	public void S3_RubiesForStars()
 	{
 		StartWithRubies(120);
+		int stars = ProgressLogic.GetTotalStars();
 		BuyStarsScreenPopup.ShowPopup();
 		Run(2);
 		Click("SmallStars");
 		Run(1);
 		Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
-		Assert.Equal(12, ProgressLogic.GetTotalStars());
+		Assert.Equal(stars + 12, ProgressLogic.GetTotalStars());
 		Assert.Equal("You got 12 stars!", SmallItemText());
 		Click("CloseButton");
 		Run(1);
@@ -136,7 +140,7 @@ public class ShopTests : GameTest
 		Click("exchangeButton");
 		Run(1);
 		Assert.Equal(0, Wealth.Get(WealthType.RUBIES));
-		Assert.Equal(14, ProgressLogic.GetTotalStars());
+		Assert.Equal(stars + 14, ProgressLogic.GetTotalStars());
 		AssertNoErrors();
 	}
 
@@ -225,12 +229,13 @@ public class ShopTests : GameTest
 	public void ShortfallRoundsUpToWholeRubies()
 	{
 		StartWithRubies(20);
-		BuyGoldScreenNew.ShowPopup(150);
+		BuyGoldScreenNew.ShowPopup(ProgressLogic.GetCurrentGold() + 150);
 		Run(1);
 		Assert.Equal("15 [ruby]", Popup<BuyGoldScreenNew>().rubyCount.text);
 		Popup<BuyGoldScreenNew>().SetGold(0);
 		Assert.Equal("1 [ruby]", Popup<BuyGoldScreenNew>().rubyCount.text);
 		Assert.Equal("10 [gold]", Popup<BuyGoldScreenNew>().goldCount.text);
+		AssertNoErrors();
 	}
 
 	[Fact]
@@ -244,6 +249,7 @@ public class ShopTests : GameTest
 		Assert.Equal("100 [ruby]", Label("SmallStars", "PriceButton/ButtonLabel"));
 		Assert.Equal("50 [star]", Label("BigStars", "Money"));
 		Assert.Equal("+15 [star]", Label("BigStars", "BonusButton/BonusLabel"));
+		AssertNoErrors();
 	}
 
 	[Fact]
@@ -260,5 +266,6 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { false, false, false, true, true }, buttons.Select(b => b.additionalBonusLabel.gameObject.activeSelf));
 		Assert.False(buttons[0].bonusLabel.gameObject.activeSelf);
 		Assert.Equal(700, GuiBase.paymentWindow.MainPanel.height);
+		AssertNoErrors();
 	}
 }

@@ -31,6 +31,17 @@ public class SocialTests : GameTest
 		Run(1.5f);
 	}
 
+	private void ShowWinPopup(string network)
+	{
+		OpenMap(network);
+		Click("PlayButton");
+		Run(1);
+		Key(KeyCode.Escape);
+		Run(0.5f);
+		WinLevelPopup.ShowPopup();
+		Run(4);
+	}
+
 	private FriendButton[] PickButtons()
 	{
 		return IngamePopup.popups.Last(p => p.IsActive()).GetComponentsInChildren<FriendButton>();
@@ -126,6 +137,25 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void F4SharingAWinAndTheLeaderboardOfTheLevel()
+	{
+		ShowWinPopup("google");
+		Assert.Null(Find("ShareButtonFb"));
+		Click("LeaderBoardsButton");
+		Run(1);
+		System.Console.WriteLine(Show());
+		Assert.Contains("Leaderboard, level 1\n1. Denis 310\n2. Clara 300\n3. Anna 250\n4. Boris 120", Show());
+		Click("CloseButton");
+		Run(1);
+		Click("ShareButtonGoogle");
+		Run(0.5f);
+		Assert.Contains("Sharing...", Show());
+		Run(2);
+		Assert.Equal(new[] { "SHARE I won level 1 with 0 stars!" }, GameServer.Sent());
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void F5TheDailyBonusOfTheStreakGoesToTheWalletThenTheGift()
 	{
 		Write("GameServer.txt", "day = " + Day(1) + "\nstreak = 1\ngift = RUBIES 5\n");
@@ -187,6 +217,23 @@ public class SocialTests : GameTest
 		Assert.Contains("Day 2 in a row!", Show());
 		Assert.Equal(new[] { "day-normal", "day-active", "day-passive", "day-passive", "day-passive", "day-passive", "day-passive" },
 			popup.Days.Select(d => d.GetComponent<UISprite>().spriteName));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WinSidePanelShowsTheLoginThenTheFriendsScoresAndHidesWithoutAnAccount()
+	{
+		ShowWinPopup(null);
+		Assert.NotNull(Find("loginButton"));
+		Assert.Null(Find("friendScores"));
+		Assert.Null(Find("LeaderBoardsButton"));
+		Click("facebookLoginButton");
+		Assert.Null(Find("loginButton"));
+		Assert.StartsWith("1. Denis 310\n", Find("scoresLabel").GetComponent<UILabel>().text);
+		Assert.NotNull(Find("sidePanel"));
+		Write("Friends.txt", "");
+		Find("WinLevelPopup").GetComponent<WinLevelPopup>().SetLevel(The.level);
+		Assert.Null(Find("sidePanel"));
 		AssertNoErrors();
 	}
 }

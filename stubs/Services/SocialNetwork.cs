@@ -23,10 +23,10 @@ namespace Services
 
 		private const string Example = "# uid | name | online | progress (see the README)\n"
 			+ "me | Alex Player | yes |\n"
-			+ "f1 | Anna Berg | yes | Meadow: 1200 900 1500 800\n"
-			+ "f2 | Boris Kern | no | Meadow: 1000 700\n"
-			+ "f3 | Clara Dorn | yes | Meadow: 900\n"
-			+ "f4 | Denis Ross | no | Meadow: 1100 1300 1000 900 1200 800; Castle: 700\n"
+			+ "f1 | Anna Berg | yes | Meadow: 250 180\n"
+			+ "f2 | Boris Kern | no | Meadow: 120\n"
+			+ "f3 | Clara Dorn | yes | Meadow: 300 0\n"
+			+ "f4 | Denis Ross | no | Meadow: 310 220 150 290; Castle: 200\n"
 			+ "f5 | Eva Lind | no | -\n";
 
 		private static string FilePath(string name)
