@@ -1,1 +1,8 @@
-public class DictionaryFixed<TKey, TValue> : System.Collections.Generic.Dictionary<TKey, TValue> { }
+using System.Collections.Generic;
+
+/// <summary>
+/// The dictionary kind that saves and friends' data are made of.
+/// </summary>
+public class DictionaryFixed<TKey, TValue> : Dictionary<TKey, TValue>
+{
+}

@@ -55,13 +55,13 @@ public class FriendButton : MonoBehaviour
 	public void CheckboxCallback(Action<FriendInfo, bool> callback)
 	{
 		this.callback = callback;
-		EventDelegate.Set(checkbox.onChange, () =>
+		checkbox.onChange.Add(new EventDelegate(() =>
 		{
 			if (friendInfo != null)
 			{
 				callback(friendInfo, checkbox.value);
 			}
-		});
+		}));
 	}
 
 	public void CheckboxCheck(List<FriendInfo> checkedFriends)

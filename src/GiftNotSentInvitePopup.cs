@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Tells that no friend could be asked for a gift and offers to invite some.

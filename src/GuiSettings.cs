@@ -4,10 +4,10 @@ using UnityEngine;
 /// Look and sound of the popups, kept on the GuiSettings prefab of Resources.
 /// </summary>
 public class GuiSettings : MonoBehaviour {
-	public Vector3 showHidePosition = new Vector3(0, 800, 0);
-	public Vector3 showHidePositionClose = new Vector3(0, -800, 0);
+	public Vector3 showHidePosition;
+	public Vector3 showHidePositionClose;
 	public bool popupTiles;
-	public Vector3 popupTilesMovement = new Vector3(20, 20, 0);
+	public Vector3 popupTilesMovement;
 	public bool popupScaleAnimation;
 	public AudioClip openPopupSound;
 	public AudioClip closePopupSound;

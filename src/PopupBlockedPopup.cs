@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Tells that a share window was blocked; its button shares again from the player's click.

@@ -71,9 +71,12 @@ public static class ProgressLogic
         return stars;
     }
 
+    /// <summary>
+    /// A level not won has no stars, even where its first star needs nothing.
+    /// </summary>
     public static int GetStars(LevelConfig level)
     {
-        return GetStars(level, GetLevelScores(level.Campaign, level.Index));
+        return IsLevelCompleted(level.Campaign, level.Index) ? GetStars(level, GetLevelScores(level.Campaign, level.Index)) : 0;
     }
 
     public static int GetStarsInCampaign(Campaign campaign)

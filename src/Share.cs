@@ -1,6 +1,4 @@
-using System;
 using Services;
-using UnityEngine;
 
 /// <summary>
 /// Posts to the player's wall through the game server, for a player logged in to the network.

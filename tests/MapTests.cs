@@ -10,15 +10,30 @@ public class MapTests : GameTest
 		return Find(name).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>
+	/// Whether the child at "Object/child" is switched on.
+	/// </summary>
 	private bool Shown(string path)
 	{
-		GameObject button = Find(path.Split('/')[0]);
-		return button.transform.Find(path.Substring(path.IndexOf('/') + 1)).gameObject.activeSelf;
+		return Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)).gameObject.activeSelf;
 	}
 
-	private static int LevelCount(Campaign campaign)
+	private static IngamePopup Top()
 	{
-		return CampaignConfig.GetCampaign(campaign).LevelCount;
+		return IngamePopup.GetLastVisiblePopup();
+	}
+
+	private static int LastPage(Campaign campaign)
+	{
+		return (CampaignConfig.GetCampaign(campaign).LevelCount - 1) / 3;
+	}
+
+	private void ClickTimes(string name, int times)
+	{
+		for (int i = 0; i < times; i++)
+		{
+			Click(name);
+		}
 	}
 
 	private static void CompleteMeadow(int stars)
@@ -32,12 +47,14 @@ public class MapTests : GameTest
 	[Fact]
 	public void M1_MapStartsOnFirstCampaignAndPlayOpensNextLevel()
 	{
+		Services.SocialNetwork.Login("vk");
 		StartGame();
 		Assert.True(File.Exists(Path.Combine(dataPath, "progress.json")));
-		Assert.Equal("Meadow 0/" + (LevelCount(Campaign.Meadow) - 1) / 3, Text("campaignName"));
+		Assert.Equal("Meadow 0/" + LastPage(Campaign.Meadow), Text("campaignName"));
 		Assert.Equal("1", Find("Level1").GetComponent<LevelButtonNewNGUI>().numberLabel.text);
 		Assert.False(Shown("Level1/lockIcon"));
 		Assert.True(Shown("Level2/lockIcon"));
+		Assert.NotNull(Find("Level1").transform.Find("MyAvatar"));
 		Assert.NotNull(Find("verticalScrollBar"));
 		Assert.Null(Find("horizontalScrollBar"));
 		Assert.Equal("Level 1", Text("levelLabel"));
@@ -55,23 +72,22 @@ public class MapTests : GameTest
 	public void M2_PagesCrossCampaignsAndALevelButtonOpensItsLevel()
 	{
 		StartGame();
-		int lastPage = (LevelCount(Campaign.Meadow) - 1) / 3;
-		for (int page = 0; page < lastPage; page++)
-		{
-			Click("nextPage");
-		}
-		Assert.Equal("Meadow " + lastPage + "/" + lastPage, Text("campaignName"));
+		int last = LastPage(Campaign.Meadow);
+		ClickTimes("nextPage", last);
+		Assert.Equal("Meadow " + last + "/" + last, Text("campaignName"));
 		Click("nextPage");
-		Assert.StartsWith("Castle 0/", Text("campaignName"));
+		Assert.Equal("Castle 0/" + LastPage(Campaign.Castle), Text("campaignName"));
 		Assert.True(Shown("Level1/lockIcon"));
 		Click("prevPage");
-		Assert.Equal("Meadow " + lastPage + "/" + lastPage, Text("campaignName"));
-		for (int page = 0; page < lastPage; page++)
-		{
-			Click("prevPage");
-		}
-		Click("prevPage");
-		Assert.Equal("Meadow 0/" + lastPage, Text("campaignName"));
+		Assert.Equal("Meadow " + last + "/" + last, Text("campaignName"));
+		ClickTimes("prevPage", last + 1);
+		Assert.Equal("Meadow 0/" + last, Text("campaignName"));
+		WorldMapPopup.ShowPopup(Campaign.Castle);
+		Run(1);
+		Assert.IsType<WorldMapPopup>(Top());
+		Assert.Equal("Castle 0/" + LastPage(Campaign.Castle), Text("campaignName"));
+		Click("CloseCross");
+		Run(1);
 		Click("Level2");
 		Assert.Equal("WorldMap", Application.loadedLevelName);
 		Click("Level1");
@@ -90,64 +106,82 @@ public class MapTests : GameTest
 		Run(1);
 		Assert.True(Shown("Meadow/enabledPanel"));
 		Assert.True(Shown("Castle/disabledPanel"));
-		Assert.Equal("Meadow: 2/" + LevelCount(Campaign.Meadow) * 3 + " [star]", Text("stars"));
+		Assert.Equal("Meadow: 2/" + CampaignConfig.GetCampaign(Campaign.Meadow).LevelCount * 3 + " [star]", Text("stars"));
 		Click("Meadow");
 		Run(2);
-		Assert.IsType<WorldMapPopup>(IngamePopup.GetLastVisiblePopup());
-		Assert.Contains("\"Meadow 0/", Show().Split("[scene")[0]);
+		Assert.IsType<WorldMapPopup>(Top());
+		Assert.StartsWith("Meadow 0/", Text("campaignName"));
+		Click("CloseCross");
+		Run(1);
 		CompleteMeadow(1);
 		Click("CampaignsButton");
 		Run(1);
+		Assert.True(Shown("Castle/enabledPanel"));
 		Click("Castle");
 		Run(2);
-		Assert.IsType<CampaignUnlockPopup>(IngamePopup.GetLastVisiblePopup());
+		Assert.IsType<CampaignUnlockPopup>(Top());
 		AssertNoErrors();
 	}
 
 	[Fact]
-	public void M4_UnlockPopupShowsCountsAndOpensTheCampaign()
+	public void M4_UnlockPopupShowsCountsSendsForStarsAndSellsTheUnlocker()
 	{
 		StartGame();
 		CompleteMeadow(1);
 		LoadScene("WorldMap");
-		Click("nextPage");
+		ClickTimes("nextPage", LastPage(Campaign.Meadow) + 1);
 		Click("Level1");
 		Run(1);
-		int stars = LevelCount(Campaign.Meadow);
-		Assert.Equal("Stars: " + stars + " of 10", Text("starPanelName"));
-		Assert.StartsWith("Friends: ", Text("friendsPanelName"));
-		Click("BuyCampaignButton");
-		Run(1);
-		Assert.NotEqual(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
-		The.progress.rubies = RubySetup.CampaignUnlockerPrice;
-		Click("CloseCross");
-		Run(1);
-		Click("Level1");
-		Run(1);
-		Click("BuyCampaignButton");
-		Assert.True(ProgressLogic.HasArtifact(ArtifactKind.UnlockerRuby));
-		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		Assert.IsType<CampaignUnlockPopup>(Top());
+		Assert.Equal("Stars: " + ProgressLogic.GetTotalStars() + " of 10", Text("starPanelName"));
+		Assert.Equal("Friends: 0 of 3", Text("friendsPanelName"));
 		Click("StarsButton");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(1, The.level.IndexTotal);
+		LoadScene("WorldMap");
+		ClickTimes("nextPage", LastPage(Campaign.Meadow) + 1);
+		Click("Level1");
+		Run(1);
+		Click("BuyCampaignButton");
+		Run(1);
+		Assert.IsType<BuyScreenNew>(Top());
+		Click("CloseCross");
+		Run(1);
+		Wealth.Add(WealthType.RUBIES, RubySetup.CampaignUnlockerPrice);
+		Click("BuyCampaignButton");
+		Assert.Equal(0, Wealth.Get(WealthType.RUBIES));
+		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		Click("VipButton");
+		Run(2);
+		Assert.Contains("premium_account", Services.Store.Requests);
+		Assert.IsType<WorldMapPopup>(Top());
+		Assert.False(Shown("Level1/lockIcon"));
 		AssertNoErrors();
 	}
 
 	[Fact]
-	public void M5_AWonLevelKeepsItsBestAndCheatsCompleteTheGame()
+	public void M5_AWonLevelKeepsItsBestAndCheatsWorkWhenOn()
 	{
 		StartGame();
-		LevelConfig first = CampaignConfig.GetCampaign(Campaign.Meadow).Levels[0];
-		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, first.GetNeededScoreFor(3));
-		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, first.GetNeededScoreFor(1));
+		The.level = CampaignConfig.GetCampaign(Campaign.Meadow).Levels[1];
+		LoadScene("Game");
+		Run(3.5f);
+		Tap(1, 1);
+		Run(2);
+		Tap(6, 4);
+		Run(6.5f);
+		int best = ProgressLogic.GetLevelScores(Campaign.Meadow, 2);
+		Assert.True(best > 0);
+		Click("NextButton");
+		Assert.Equal(3, The.level.Index);
+		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 2, 1);
+		Assert.Equal(best, ProgressLogic.GetLevelScores(Campaign.Meadow, 2));
 		LoadScene("WorldMap");
-		Assert.Equal(first.GetNeededScoreFor(3), ProgressLogic.GetLevelScores(Campaign.Meadow, 1));
-		Assert.True(Shown("Level1/stars"));
-		Assert.False(Shown("Level2/lockIcon"));
-		Assert.True(Shown("Level3/lockIcon"));
+		Assert.Equal(ProgressLogic.GetStars(CampaignConfig.GetCampaign(Campaign.Meadow).Levels[1]) > 0, Shown("Level2/stars"));
+		Assert.False(Shown("Level3/lockIcon"));
 		Key(KeyCode.F11);
 		Frame();
-		Assert.Equal("Meadow 0/" + (LevelCount(Campaign.Meadow) - 1) / 3, Text("campaignName"));
+		Assert.False(ProgressLogic.IsCampaignCompleted(Campaign.Meadow));
 		GlobalSetup.cheats = true;
 		Key(KeyCode.F11);
 		Frame();
@@ -156,7 +190,82 @@ public class MapTests : GameTest
 		Assert.Equal(1f, Find("verticalScrollBar").GetComponent<UIScrollBar>().value);
 		Click("TechnicalHelp");
 		Run(1);
-		Assert.Contains("Meadow=UNlocked,Completed,Available", Show());
+		Assert.Contains("Castle=UNlocked,Completed,Available,Stars=9", Show());
+		Key(KeyCode.F4);
+		Frame();
+		Key(KeyCode.F6);
+		The.progress = null;
+		Saves.LoadSaveOrCreateNew();
+		Assert.Equal(0, ProgressLogic.GetTotalCompletedLevelsCount(The.progress));
 		AssertNoErrors();
+	}
+
+	[Fact]
+	public void NextPageStopsOnTheLastPageOfTheLastCampaignAndPrevOnTheFirst()
+	{
+		StartGame();
+		Click("prevPage");
+		Assert.Equal("Meadow 0/" + LastPage(Campaign.Meadow), Text("campaignName"));
+		ClickTimes("nextPage", LastPage(Campaign.Meadow) + LastPage(Campaign.Castle) + 3);
+		Assert.Equal("Castle " + LastPage(Campaign.Castle) + "/" + LastPage(Campaign.Castle), Text("campaignName"));
+		Assert.Null(Find("Level" + (CampaignConfig.GetCampaign(Campaign.Castle).LevelCount + 1)));
+	}
+
+	[Fact]
+	public void MaxCampaignOfAFriendSkipsCampaignsWithOnlyZeroScores()
+	{
+		MethodInfo max = typeof(WorldMapLogic).GetMethod("GetMaxCampaignFromListWithLevels", BindingFlags.NonPublic | BindingFlags.Static);
+		Assert.Equal(Campaign.None, max.Invoke(null, new object[] { new Progress().levels }));
+		Assert.Equal(Campaign.Meadow, max.Invoke(null, new object[] { new FriendInfoResponse("Meadow: 500 300").campaigns.levels }));
+		Assert.Equal(Campaign.Castle, max.Invoke(null, new object[] { new FriendInfoResponse("Meadow: 500; Castle: 0").campaigns.levels }));
+		var levels = new FriendInfoResponse("Meadow: 500; Castle: 700").campaigns.levels;
+		levels[Campaign.Castle].levelScores[1] = 0;
+		Assert.Equal(Campaign.Meadow, max.Invoke(null, new object[] { levels }));
+	}
+
+	[Fact]
+	public void FriendsSitOnceOnTheButtonNearestTheLevelAfterTheirLast()
+	{
+		File.WriteAllText(Path.Combine(dataPath, "Friends.txt"), "me | Me | yes |\na | Ann | yes | Meadow: 300 200\n"
+			+ "b | Bob | no | Meadow: 100\nc | Cid | no | Meadow: 90 90 90 90; Castle: 0\nd | Dan | no | Meadow: 90 90 90\n");
+		Services.SocialNetwork.Login("vk");
+		StartGame();
+		Assert.Equal("Bob", Find("Level2").GetComponentInChildren<FriendButtonUnity>().nameLabel.text);
+		Assert.Equal(2, Find("Level3").GetComponentsInChildren<FriendButtonUnity>().Length);
+		WorldMapLogic.GetInstance().OnFriendsReceived();
+		Assert.Equal(4, Find("map").GetComponentsInChildren<FriendButtonUnity>().Length);
+		Click("nextPage");
+		Assert.Empty(Find("map").GetComponentsInChildren<FriendButtonUnity>());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void CampaignUnlockStatesFollowTheFirstCampaignAndTheRequirements()
+	{
+		StartGame();
+		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Meadow));
+		Assert.Equal(UnlockState.Locked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		CompleteMeadow(1);
+		Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		Assert.Equal(Campaign.Meadow, ProgressLogic.GetMaxUnlockedCampaign());
+		Services.SocialNetwork.Login("vk");
+		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		File.Delete(Path.Combine(dataPath, "SocialSession.txt"));
+		CompleteMeadow(3);
+		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
+		Assert.Equal(Campaign.Castle, ProgressLogic.GetMaxUnlockedCampaign());
+	}
+
+	[Fact]
+	public void ASaveIsWrittenAndReadBack()
+	{
+		StartGame();
+		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, 250);
+		Wealth.Add(WealthType.RUBIES, 7);
+		The.progress = null;
+		Saves.LoadSaveOrCreateNew();
+		Assert.Equal(250, ProgressLogic.GetLevelScores(Campaign.Meadow, 1));
+		Assert.Equal(1, The.progress.levels[Campaign.Meadow].lastLevel);
+		Assert.Equal(7, Wealth.Get(WealthType.RUBIES));
 	}
 }

@@ -143,8 +143,7 @@ public class SocialTests : GameTest
 		Assert.Null(Find("ShareButtonFb"));
 		Click("LeaderBoardsButton");
 		Run(1);
-		System.Console.WriteLine(Show());
-		Assert.Contains("Leaderboard, level 1\n1. Denis 310\n2. Clara 300\n3. Anna 250\n4. Boris 120", Show());
+		Assert.Contains("\"Leaderboard, level 1 1. Denis 310 2. Clara 300 3. Anna 250 4. Boris 120\"", Show());
 		Click("CloseButton");
 		Run(1);
 		Click("ShareButtonGoogle");
