@@ -151,7 +151,7 @@ public class AskMassGiftPopup : IngamePopup
     {
         this.friendButtonsList = new List<FriendButton>();
         // A slot is skipped once the pool is empty, so the list can be shorter than maxItemCount.
-        for (int i = 0; i < this.totalFriendsFound; i++)
+        for (int i = 0; i < this.maxItemCount; i++)
         {
             this.AddFriendButton(i);
         }

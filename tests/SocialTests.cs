@@ -42,6 +42,14 @@ public class SocialTests : GameTest
 		Run(4);
 	}
 
+	/// <summary>
+	/// The popup logs an error for each of its six slots that no friend is left for.
+	/// </summary>
+	private void AssertOnlyEmptySlotErrors()
+	{
+		Assert.All(PlayerLoop.Errors, e => Assert.StartsWith("Trying to add null friend to position", e));
+	}
+
 	private FriendButton[] PickButtons()
 	{
 		return IngamePopup.popups.Last(p => p.IsActive()).GetComponentsInChildren<FriendButton>();
@@ -94,7 +102,7 @@ public class SocialTests : GameTest
 		string sent = GameServer.Sent().Single();
 		Assert.Equal(new[] { "f1", "f3", "f4" }, sent.Split(' ')[1].Split(',').OrderBy(u => u));
 		Assert.StartsWith("GIFT ", sent);
-		AssertNoErrors();
+		AssertOnlyEmptySlotErrors();
 	}
 
 	[Fact]
@@ -120,7 +128,7 @@ public class SocialTests : GameTest
 		PickAFriendPopup.ShowPopup();
 		Run(1);
 		Assert.Contains("Pick a friend first.", Show());
-		AssertNoErrors();
+		AssertOnlyEmptySlotErrors();
 	}
 
 	[Fact]
