@@ -83,10 +83,6 @@ namespace UnityEngine {
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled {
-			get { return enabledValue && gameObject.activeInHierarchy; }
-		}
 	}
 
 	public class Coroutine {
@@ -131,10 +127,6 @@ namespace UnityEngine {
 
 		public void CancelInvoke() {
 			PlayerLoop.invokes.RemoveAll(i => i.owner == this);
-		}
-
-		public bool IsInvoking(string methodName) {
-			return PlayerLoop.invokes.Any(i => i.owner == this && i.methodName == methodName);
 		}
 
 		public static void print(object message) {

@@ -101,7 +101,6 @@ namespace UnityEngine {
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 
 		public static Color Lerp(Color x, Color y, float t) {
 			t = Mathf.Clamp01(t);
@@ -137,9 +136,6 @@ namespace UnityEngine {
 	}
 
 	public class AnimationCurve {
-		public float Evaluate(float time) {
-			return time;
-		}
 	}
 
 	public static class Mathf {
@@ -154,7 +150,6 @@ namespace UnityEngine {
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

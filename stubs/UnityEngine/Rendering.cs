@@ -5,7 +5,6 @@ using System.Linq;
 namespace UnityEngine {
 	public class Renderer : Behaviour {
 		public Material sharedMaterial;
-		public int sortingOrder;
 		private Material instance;
 
 		public Material material {
@@ -37,11 +36,6 @@ namespace UnityEngine {
 
 	public class MeshFilter : Component {
 		public Mesh sharedMesh = new Mesh();
-
-		public Mesh mesh {
-			get { return sharedMesh; }
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class TextMesh : Component {
@@ -50,7 +44,6 @@ namespace UnityEngine {
 
 	public class Camera : Behaviour {
 		public float orthographicSize = 5;
-		public bool orthographic = true;
 
 		public static Camera main {
 			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
@@ -80,7 +73,6 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool mute;
 
 		public bool isPlaying { get; private set; }
 
@@ -91,10 +83,6 @@ namespace UnityEngine {
 
 		public void Stop() {
 			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip sound, float volumeScale = 1) {
-			Record(sound);
 		}
 
 		public static void PlayClipAtPoint(AudioClip sound, Vector3 position, float volumeScale = 1) {

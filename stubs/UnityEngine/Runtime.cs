@@ -144,37 +144,12 @@ namespace UnityEngine {
 			Save();
 		}
 
-		public static bool HasKey(string key) {
-			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key) {
-			values.Remove(key);
-			Save();
-		}
-
 		public static int GetInt(string key, int defaultValue = 0) {
 			return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		}
 
 		public static void SetInt(string key, int value) {
 			Set(key, value.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0) {
-			return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value) {
-			Set(key, value.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static string GetString(string key, string defaultValue = "") {
-			return values.TryGetValue(key, out string v) ? v : defaultValue;
-		}
-
-		public static void SetString(string key, string value) {
-			Set(key, (value ?? "").Replace("\n", " "));
 		}
 	}
 
@@ -190,10 +165,6 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) {
-			return PlayerLoop.keysDown.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key) {
 			return PlayerLoop.keysDown.Contains(key);
 		}
 	}

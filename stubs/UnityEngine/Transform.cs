@@ -103,15 +103,6 @@ namespace UnityEngine {
 			return Find(path);
 		}
 
-		public bool IsChildOf(Transform other) {
-			for (Transform t = this; t != null; t = t.parentValue) {
-				if (t == other) {
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public IEnumerator GetEnumerator() {
 			return children.ToList().GetEnumerator();
 		}
