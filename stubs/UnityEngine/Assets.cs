@@ -9,16 +9,9 @@ namespace UnityEngine {
 		public int height = 64;
 	}
 
-	public class Texture2D : Texture {
-	}
-
 	public class Sprite : Object {
-		public Texture2D texture = new Texture2D();
+		public Texture texture = new Texture();
 		public float pixelsPerUnit = 100;
-
-		public Rect rect {
-			get { return new Rect(0, 0, texture.width, texture.height); }
-		}
 
 		public Bounds bounds {
 			get { return new Bounds(Vector3.zero, new Vector3(texture.width / pixelsPerUnit, texture.height / pixelsPerUnit, 0)); }
@@ -54,10 +47,6 @@ namespace UnityEngine {
 		public Color GetColor(string propertyName) {
 			return colors.TryGetValue(propertyName, out Color c) ? c : Color.white;
 		}
-	}
-
-	public class Mesh : Object {
-		public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
 	}
 
 	public class AudioClip : Object {

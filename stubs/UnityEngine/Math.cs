@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types: Vector2, Vector3, Quaternion, Color, Rect, Bounds and Mathf.
+// Stand-in for Unity's value types: Vector2, Vector3, Quaternion, Color, Bounds and Mathf.
 using System;
 
 namespace UnityEngine {
@@ -108,17 +108,6 @@ namespace UnityEngine {
 		}
 
 		public override string ToString() { return string.Format("RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
-	}
-
-	public struct Rect {
-		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public struct Bounds {

@@ -101,18 +101,4 @@ namespace UnityEngine {
 		public RequireComponentAttribute(Type type) {
 		}
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute {
-		public RangeAttribute(float min, float max) {
-		}
-	}
 }

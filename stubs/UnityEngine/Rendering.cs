@@ -34,10 +34,6 @@ namespace UnityEngine {
 	public class MeshRenderer : Renderer {
 	}
 
-	public class MeshFilter : Component {
-		public Mesh sharedMesh = new Mesh();
-	}
-
 	public class TextMesh : Component {
 		public string text = "";
 	}

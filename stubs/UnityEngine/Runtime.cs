@@ -30,10 +30,6 @@ namespace UnityEngine {
 	public static class Random {
 		private static System.Random random = new System.Random(0);
 
-		public static void InitState(int seed) {
-			random = new System.Random(seed);
-		}
-
 		public static float value {
 			get { return (float)random.NextDouble(); }
 		}
@@ -81,13 +77,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum RuntimePlatform {
-		LinuxPlayer,
-		Android,
-		IPhonePlayer,
-		WebGLPlayer
-	}
-
 	public static class Application {
 		/// <summary>
 		/// The folder of the save and the stand-ins' files: GAME_DATA_PATH, else ~/.local/share/tapburn.
@@ -96,7 +85,6 @@ namespace UnityEngine {
 		public static string loadedLevelName = "";
 		public static bool isPlaying = true;
 		public static bool isEditor = false;
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
 		public static void LoadLevel(string name) {
 			PlayerLoop.LoadLevel(name);
@@ -176,17 +164,11 @@ namespace UnityEngine {
 		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
 	}
 
-	public class YieldInstruction {
-	}
-
-	public class WaitForSeconds : YieldInstruction {
+	public class WaitForSeconds {
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) {
 			this.seconds = seconds;
 		}
-	}
-
-	public class WaitForEndOfFrame : YieldInstruction {
 	}
 }

@@ -84,10 +84,6 @@ namespace UnityEngine {
 			get { return children.Count; }
 		}
 
-		public Transform GetChild(int index) {
-			return children[index];
-		}
-
 		public Transform Find(string path) {
 			Transform current = this;
 			foreach (string part in path.Split('/')) {

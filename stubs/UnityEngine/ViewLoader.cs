@@ -260,7 +260,7 @@ namespace UnityEngine {
 			for (Transform t = go.transform.parent; t != null; t = t.parent) {
 				foreach (Component c in t.gameObject.components) {
 					FieldInfo field = FindField(c.GetType(), go.name);
-					if (field == null || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) {
+					if (field == null || !field.IsPublic) {
 						continue;
 					}
 					Type type = field.FieldType;
