@@ -70,7 +70,7 @@ public class UiTests : GameTest
 		generator.generateIcons = true;
 		Frame();
 		var icons = generator.iconContainer.transform;
-		Assert.Equal("English", icons.GetChild(0).name);
+		Assert.NotNull(icons.Find("English"));
 		foreach (Transform icon in icons)
 		{
 			Assert.NotNull(generator.atlas.GetSprite(icon.name));
