@@ -7,12 +7,16 @@ using UnityEngine;
 /// so they end with the scene.
 /// </summary>
 public class UIUtils : MonoBehaviour {
+	private class Timeout {
+		internal string id;
+		internal Action action;
+		internal float dueTime;
+		internal bool realTime;
+	}
+
 	private static UIUtils instance;
 
-	private List<string> ids = new List<string>();
-	private List<Action> actions = new List<Action>();
-	private List<float> dueTimes = new List<float>();
-	private List<bool> realTimes = new List<bool>();
+	private List<Timeout> timeouts = new List<Timeout>();
 
 	/// <summary>
 	/// Runs the action after delay milliseconds: real time when ignoreTimeScale is set (so it runs
@@ -23,38 +27,28 @@ public class UIUtils : MonoBehaviour {
 		if (instance == null) {
 			instance = new GameObject("UIUtils").AddComponent<UIUtils>();
 		}
-		int index = id == null ? -1 : instance.ids.IndexOf(id);
-		if (index >= 0) {
+		Timeout pending = id == null ? null : instance.timeouts.Find(t => t.id == id);
+		if (pending != null) {
 			if (!replaceCurrentTimeout) {
 				return;
 			}
-			instance.RemoveAt(index);
+			instance.timeouts.Remove(pending);
 		}
-		instance.ids.Add(id);
-		instance.actions.Add(action);
-		instance.dueTimes.Add(Now(ignoreTimeScale) + delay / 1000f);
-		instance.realTimes.Add(ignoreTimeScale);
+		instance.timeouts.Add(new Timeout { id = id, action = action, dueTime = Now(ignoreTimeScale) + delay / 1000f, realTime = ignoreTimeScale });
 	}
 
 	private static float Now(bool realTime) {
 		return realTime ? Time.realtimeSinceStartup : Time.time;
 	}
 
-	private void RemoveAt(int index) {
-		ids.RemoveAt(index);
-		actions.RemoveAt(index);
-		dueTimes.RemoveAt(index);
-		realTimes.RemoveAt(index);
-	}
-
+	/// <summary>
+	/// An action may set or replace timeouts, so each due one is taken off before it runs.
+	/// </summary>
 	private void Update() {
-		for (int i = 0; i < actions.Count; i++) {
-			if (Now(realTimes[i]) >= dueTimes[i]) {
-				Action action = actions[i];
-				RemoveAt(i);
-				action();
-				i = -1;
-			}
+		Timeout due;
+		while ((due = timeouts.Find(t => Now(t.realTime) >= t.dueTime)) != null) {
+			timeouts.Remove(due);
+			due.action();
 		}
 	}
 

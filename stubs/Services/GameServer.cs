@@ -22,7 +22,6 @@ namespace Services
 
 		private static string FilePath()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			return Path.Combine(Application.persistentDataPath, "GameServer.txt");
 		}
 

@@ -31,7 +31,6 @@ namespace Services
 
 		private static string FilePath(string name)
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			return Path.Combine(Application.persistentDataPath, name);
 		}
 

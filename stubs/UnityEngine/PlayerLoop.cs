@@ -34,20 +34,8 @@ namespace UnityEngine {
 		/// stand-ins back to its initial value.
 		/// </summary>
 		public static void Reset(string dataPath) {
-			objects = new List<GameObject>();
-			coroutines = new List<Coroutine>();
-			invokes = new List<PendingInvoke>();
-			toDestroy = new List<Object>();
-			pendingKeys = new List<KeyCode>();
-			keysDown = new HashSet<KeyCode>();
-			sceneToLoad = null;
-			inFrame = false;
-			Errors = new List<string>();
-			Log = new List<string>();
-			Sounds = new List<string>();
-			OpenedUrls = new List<string>();
 			List<Type> types = new[] { typeof(PlayerLoop).Assembly, GameAssembly }.SelectMany(a => a.GetTypes())
-				.Where(t => t != typeof(PlayerLoop) && !t.ContainsGenericParameters && (t.TypeInitializer != null || t.GetFields(Statics).Any(f => !f.IsLiteral))).ToList();
+				.Where(t => !t.ContainsGenericParameters && (t.TypeInitializer != null || t.GetFields(Statics).Any(f => !f.IsLiteral))).ToList();
 			foreach (Type type in types) {
 				Initialize(() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle));
 			}

@@ -123,7 +123,6 @@ namespace UnityEngine {
 		}
 
 		public static void Save() {
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(FilePath, values.Select(p => p.Key + "\t" + p.Value));
 		}
 

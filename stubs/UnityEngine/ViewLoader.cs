@@ -154,22 +154,10 @@ namespace UnityEngine {
 				Type memberType = field != null ? field.FieldType : property.PropertyType;
 				object current = field != null ? field.GetValue(c) : property.GetValue(c);
 				object parsed;
-				if (memberType.IsArray || (memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof(List<>))) {
-					Type element = memberType.IsArray ? memberType.GetElementType() : memberType.GetGenericArguments()[0];
-					IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-					if (current != null) {
-						foreach (object item in (IEnumerable)current) {
-							list.Add(item);
-						}
-					}
-					list.Add(Parse(element, value, go, root));
-					if (memberType.IsArray) {
-						Array array = Array.CreateInstance(element, list.Count);
-						list.CopyTo(array, 0);
-						parsed = array;
-					} else {
-						parsed = list;
-					}
+				if (memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof(List<>)) {
+					IList list = (IList)(current ?? Activator.CreateInstance(memberType));
+					list.Add(Parse(memberType.GetGenericArguments()[0], value, go, root));
+					parsed = list;
 				} else {
 					parsed = Parse(memberType, value, go, root);
 				}
