@@ -35,9 +35,10 @@ public static class Host {
 				output.Append(Show());
 				break;
 			case "click":
-				GameObject target = Find(line.Trim().Substring(6).Trim());
+				string name = line.Trim().Substring(6).Trim();
+				GameObject target = Find(name);
 				if (target == null) {
-					output.AppendLine("error: nothing named " + line.Trim().Substring(6).Trim() + " on the screen");
+					output.AppendLine("error: nothing named " + name + " on the screen");
 				} else {
 					Click(target);
 				}
@@ -104,11 +105,10 @@ public static class Host {
 	/// collider is on.
 	/// </summary>
 	public static bool Tap(int column, int row) {
-		GameLogic logic = The.gameLogic;
-		if (logic == null || logic.GetCell(column, row) == null) {
+		Cell cell = The.gameLogic == null ? null : The.gameLogic.GetCell(column, row);
+		if (cell == null) {
 			return false;
 		}
-		Cell cell = logic.GetCell(column, row);
 		Component hit = new Component[] { cell.candy, cell.content }.FirstOrDefault(c => c != null && Touchable(c.gameObject));
 		if (hit == null) {
 			return false;
