@@ -12,19 +12,27 @@ public class FriendInfo
 	public string lastName;
 	public bool online;
 	/// <summary>
-	/// A friend who does not play the game yet.
+	/// The campaign progress the network gave with the person, "-" for one who does not play yet.
 	/// </summary>
-	internal bool invitable;
+	private string progress;
 	private FriendInfoResponse response;
 
-	public FriendInfo(string uid, string fullName, bool online, bool invitable)
+	public FriendInfo(string uid, string fullName, bool online, string progress)
 	{
 		this.uid = uid;
 		int space = (fullName + " ").IndexOf(' ');
 		name = fullName.Substring(0, space);
 		lastName = fullName.Substring(Math.Min(space + 1, fullName.Length));
 		this.online = online;
-		this.invitable = invitable;
+		this.progress = progress;
+	}
+
+	/// <summary>
+	/// A friend who does not play the game yet.
+	/// </summary>
+	internal bool invitable
+	{
+		get { return progress == "-"; }
 	}
 
 	public string GetFullName()
@@ -33,14 +41,19 @@ public class FriendInfo
 	}
 
 	/// <summary>
-	/// The friend's campaign progress from the network; cached false asks again.
+	/// The friend's campaign progress, as the network gave it with the friend; cached false asks again.
 	/// </summary>
 	public void GetAdditionalData(Action<FriendInfoResponse, FriendInfo> callback, bool cached = true, bool log = false)
 	{
-		if (response == null || !cached)
+		if (!cached)
 		{
 			SocialNetwork.Person person = SocialNetwork.People().Find(p => p.uid == uid);
-			response = person == null ? null : new FriendInfoResponse(person.progress);
+			progress = person == null ? null : person.progress;
+			response = null;
+		}
+		if (response == null && progress != null)
+		{
+			response = new FriendInfoResponse(progress);
 		}
 		if (log)
 		{

@@ -19,7 +19,7 @@ public static class Friends
 		{
 			return new List<FriendInfo>();
 		}
-		return SocialNetwork.People().Select(person => new FriendInfo(person.uid, person.name, person.online, person.progress == "-")).ToList();
+		return SocialNetwork.People().Select(person => new FriendInfo(person.uid, person.name, person.online, person.progress)).ToList();
 	}
 
 	public static FriendInfo GetMyInfo()
