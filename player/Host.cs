@@ -37,8 +37,11 @@ public static class Host {
 			case "click":
 				string name = line.Trim().Substring(6).Trim();
 				GameObject target = Find(name);
+				IngamePopup opening = target == null ? null : OpeningPopupOver(target);
 				if (target == null) {
 					output.AppendLine("error: nothing named " + name + " on the screen");
+				} else if (opening != null) {
+					output.AppendLine("error: " + opening.name + " is still opening and takes the click; wait first");
 				} else {
 					Click(target);
 				}
@@ -90,6 +93,23 @@ public static class Host {
 
 	public static GameObject Find(string name) {
 		return ShownObjects().FirstOrDefault(o => o.name == name);
+	}
+
+	/// <summary>
+	/// The topmost popup that is still opening, when the target lies in it or beneath it: its click
+	/// blocker (DisableCollider) is on until the slide-in ends.
+	/// </summary>
+	private static IngamePopup OpeningPopupOver(GameObject target) {
+		foreach (IngamePopup popup in VisiblePopups()) {
+			Transform blocker = popup.transform.Find("DisableCollider");
+			if (blocker != null && blocker.gameObject.activeSelf) {
+				return popup;
+			}
+			if (target.GetComponentInParent<IngamePopup>() == popup) {
+				return null;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

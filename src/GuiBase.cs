@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,10 +38,25 @@ public static class GuiBase {
 	/// </summary>
 	public static void AddPopupQueue(Action showPopup) {
 		popupQueue.Enqueue(showPopup);
-		RunPopupQueue();
+		ShowNextPopup();
 	}
 
+	/// <summary>
+	/// A closing popup calls this before it is deactivated and destroyed, so the next popup waits a
+	/// frame and opens on a live copy.
+	/// </summary>
 	public static void RunPopupQueue() {
+		if (popupQueue.Count > 0) {
+			PrefabLibrary.root.GetComponent<PrefabConfig>().StartCoroutine(ShowNextPopupNextFrame());
+		}
+	}
+
+	private static IEnumerator ShowNextPopupNextFrame() {
+		yield return null;
+		ShowNextPopup();
+	}
+
+	private static void ShowNextPopup() {
 		if (popupQueue.Count > 0 && IngamePopup.GetVisiblePopupCount() == 0) {
 			popupQueue.Dequeue()();
 		}

@@ -103,6 +103,8 @@ public class MapTests : GameTest
 		StartGame();
 		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, CampaignConfig.GetCampaign(Campaign.Meadow).Levels[0].GetNeededScoreFor(2));
 		Click("CampaignsButton");
+		// The player refuses a click on a popup that is still opening.
+		Assert.Contains("still opening", Host.Execute("click CloseCross"));
 		Run(1);
 		Assert.True(Shown("Meadow/enabledPanel"));
 		Assert.True(Shown("Castle/disabledPanel"));

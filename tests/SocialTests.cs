@@ -163,9 +163,9 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void F5TheDailyBonusOfTheStreakGoesToTheWalletThenTheGift()
+	public void F5TheDailyBonusOfTheStreakGoesToTheWalletThenTheGifts()
 	{
-		Write("GameServer.txt", "day = " + Day(1) + "\nstreak = 1\ngift = RUBIES 5\n");
+		Write("GameServer.txt", "day = " + Day(1) + "\nstreak = 1\ngift = RUBIES 37\ngift = RUBIES 5\n");
 		LoadScene("WorldMap");
 		int gold = Wealth.Get(WealthType.GOLD);
 		int rubies = Wealth.Get(WealthType.RUBIES);
@@ -176,8 +176,15 @@ public class SocialTests : GameTest
 		Assert.Null(Find("ShareButton"));
 		Click("CloseButton");
 		Run(1.5f);
+		Assert.Contains("You got a gift: 37 [ruby]!", Show());
+		Assert.Equal(rubies + 42, Wealth.Get(WealthType.RUBIES));
+		// A second popup of the same kind opens on a live copy once the first has closed.
+		Click("CloseButton");
+		Run(1.5f);
 		Assert.Contains("You got a gift: 5 [ruby]!", Show());
-		Assert.Equal(rubies + 5, Wealth.Get(WealthType.RUBIES));
+		Click("CloseButton");
+		Run(1.5f);
+		Assert.DoesNotContain("popup-dim", Show());
 		LoadScene("WorldMap");
 		Run(1.5f);
 		Assert.Null(Find("DailyBonusPopup"));
