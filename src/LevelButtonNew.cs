@@ -46,14 +46,15 @@ public class LevelButtonNew : MonoBehaviour
     }
 
     /// <summary>
-    /// The button of the given campaign whose level is nearest the given one, or null.
+    /// The button of the given campaign whose level is nearest the given one, not past it, or null:
+    /// a level past the buttons shown resolves to the last one, a level short of them to none.
     /// </summary>
     public static LevelButtonNew FindButtonByClosestIndex(CampaignLevelIndex index, int subIndex, List<LevelButtonNew> buttons)
     {
         LevelButtonNew closest = null;
         foreach (LevelButtonNew button in buttons)
         {
-            if (button.campaign == index.campaign && (closest == null || Mathf.Abs(button.levelIndex - index.levelIndex) < Mathf.Abs(closest.levelIndex - index.levelIndex)))
+            if (button.campaign == index.campaign && button.levelIndex <= index.levelIndex && (closest == null || Mathf.Abs(button.levelIndex - index.levelIndex) < Mathf.Abs(closest.levelIndex - index.levelIndex)))
             {
                 closest = button;
             }

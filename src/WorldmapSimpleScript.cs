@@ -143,5 +143,7 @@ public class WorldMapSimpleScript : MonoBehaviour
             int levelIndex = currentPage * perPage + i + 1; // На кнопках уровни считаются с 1.
             levelButton.SetCampaignAndLevelIndex(currentCampaign, levelIndex);
         }
+        // The buttons dropped the avatars of the levels they showed before; the map places those of this page.
+        WorldMapLogic.GetInstance().SendMessage("AddFriendsToMap");
     }
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -237,7 +238,10 @@ public class MapTests : GameTest
 		WorldMapLogic.GetInstance().OnFriendsReceived();
 		Assert.Equal(4, Find("map").GetComponentsInChildren<FriendButtonUnity>().Length);
 		Click("nextPage");
-		Assert.Empty(Find("map").GetComponentsInChildren<FriendButtonUnity>());
+		Assert.Equal("Dan", Find("map").GetComponentsInChildren<FriendButtonUnity>().Single().nameLabel.text);
+		Click("prevPage");
+		Assert.Equal(2, Find("Level3").GetComponentsInChildren<FriendButtonUnity>().Length);
+		Assert.Equal(4, Find("map").GetComponentsInChildren<FriendButtonUnity>().Length);
 		AssertNoErrors();
 	}
 
