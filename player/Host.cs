@@ -149,11 +149,14 @@ public static class Host {
 	private static string Call(string name, string[] args) {
 		int dot = name.LastIndexOf('.');
 		Type type = typeof(The).Assembly.GetType(name.Substring(0, dot)) ?? throw new Exception("no type " + name.Substring(0, dot));
+		if (name.Substring(dot + 1) != "ShowPopup") {
+			throw new Exception("call reaches only the popups' ShowPopup methods");
+		}
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
 			.FirstOrDefault(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
 			?? throw new Exception("no public static method " + name + " taking " + args.Length + " arguments");
 		object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-		object result = method.Invoke(null, values);
+		object result = method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, values, null);
 		return method.ReturnType == typeof(void) ? "" : result + "\n";
 	}
 

@@ -6,12 +6,22 @@ using Services;
 public static class Integration
 {
 	/// <summary>
-	/// Asks the game server for the bonuses due; they go into the wallet and are shown.
+	/// The payment service has its prices from the settings. Then, once the save is loaded, a
+	/// logged-in player's progress is ready, and the game server is asked for the bonuses due; they
+	/// go into the wallet and are shown.
 	/// </summary>
 	public static void Init()
 	{
+		if (Payments.PaymentServiceExists() && IntegrationCallbacks.OnPaymentSystemInit != null)
+		{
+			IntegrationCallbacks.OnPaymentSystemInit();
+		}
 		UIUtils.SetTimeout(() =>
 		{
+			if (The.progress != null && SocialNetwork.Network() != null && IntegrationCallbacks.OnProgressReady != null)
+			{
+				IntegrationCallbacks.OnProgressReady();
+			}
 			List<BonusResponse> bonuses = new List<BonusResponse>();
 			foreach (GameServer.Bonus bonus in GameServer.TakeBonuses())
 			{

@@ -9,7 +9,7 @@ public static class ZenmerexHelper {
 	}
 
 	public static bool ShowAdsNow() {
-		return GlobalSetup.GetBool("ads") && !Wealth.IsNoAdsAccount();
+		return !Wealth.IsNoAdsAccount();
 	}
 
 	public static void ShowFullscreenAd(float delay) {
