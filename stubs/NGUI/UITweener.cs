@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Method { Linear, EaseIn, EaseOut, BubblingIn, BubblingOut }
+	// A tweener that sets no method (0) moves linearly.
+	public enum Method { EaseIn = 1, EaseOut, BubblingIn, BubblingOut }
 
 	public Method method;
 	public AnimationCurve animationCurve;

@@ -19,9 +19,6 @@ namespace UnityEngine {
 	}
 
 	public class Shader : Object {
-		public static Shader Find(string name) {
-			return new Shader { name = name };
-		}
 	}
 
 	public class Material : Object {
@@ -43,14 +40,9 @@ namespace UnityEngine {
 		public void SetColor(string propertyName, Color value) {
 			colors[propertyName] = value;
 		}
-
-		public Color GetColor(string propertyName) {
-			return colors.TryGetValue(propertyName, out Color c) ? c : Color.white;
-		}
 	}
 
 	public class AudioClip : Object {
-		public float length = 1;
 	}
 
 	public class TextAsset : Object {
@@ -60,10 +52,6 @@ namespace UnityEngine {
 	public static class Resources {
 		internal static string Folder {
 			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
-		}
-
-		public static Object Load(string path) {
-			return Load(path, typeof(GameObject));
 		}
 
 		public static T Load<T>(string path) where T : Object {

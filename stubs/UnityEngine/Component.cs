@@ -16,11 +16,6 @@ namespace UnityEngine {
 			set { gameObject.name = value; }
 		}
 
-		public string tag {
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public Collider collider {
 			get { return GetComponent<Collider>(); }
 		}
@@ -29,16 +24,8 @@ namespace UnityEngine {
 			get { return GetComponent<Collider2D>(); }
 		}
 
-		public Renderer renderer {
-			get { return GetComponent<Renderer>(); }
-		}
-
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>() {
@@ -59,10 +46,6 @@ namespace UnityEngine {
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) {
-			gameObject.BroadcastMessage(methodName, value, options);
 		}
 	}
 
@@ -109,10 +92,6 @@ namespace UnityEngine {
 			PlayerLoop.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
-		public void StopCoroutine(Coroutine routine) {
-			PlayerLoop.StopCoroutines(this, c => c == routine);
-		}
-
 		public void StopAllCoroutines() {
 			PlayerLoop.StopCoroutines(this, c => true);
 		}
@@ -123,10 +102,6 @@ namespace UnityEngine {
 
 		public void CancelInvoke(string methodName) {
 			PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.methodName == methodName);
-		}
-
-		public void CancelInvoke() {
-			PlayerLoop.invokes.RemoveAll(i => i.owner == this);
 		}
 
 		public static void print(object message) {

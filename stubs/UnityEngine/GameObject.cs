@@ -127,15 +127,5 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, SendMessageOptions options) {
 			SendMessage(methodName, null, options);
 		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) {
-			foreach (GameObject o in transform.AllObjects().ToList()) {
-				o.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		public static GameObject Find(string name) {
-			return PlayerLoop.LiveObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-		}
 	}
 }

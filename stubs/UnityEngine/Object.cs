@@ -26,10 +26,6 @@ namespace UnityEngine {
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o) {
-			return o != null;
-		}
-
 		public override bool Equals(object other) {
 			return other is Object o ? this == o : other == null && destroyed;
 		}
@@ -63,10 +59,6 @@ namespace UnityEngine {
 
 		public static T Instantiate<T>(T original) where T : Object {
 			return (T)Cloner.Clone(original, null);
-		}
-
-		public static Object Instantiate(Object original) {
-			return Cloner.Clone(original, null);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {

@@ -14,21 +14,11 @@ namespace UnityEngine {
 				}
 				return instance;
 			}
-			set { instance = value; }
-		}
-
-		public virtual Bounds bounds {
-			get { return new Bounds(transform.position, transform.lossyScale); }
 		}
 	}
 
 	public class SpriteRenderer : Renderer {
 		public Sprite sprite;
-		public Color color = Color.white;
-
-		public override Bounds bounds {
-			get { return sprite == null ? new Bounds(transform.position, Vector3.zero) : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale)); }
-		}
 	}
 
 	public class MeshRenderer : Renderer {
@@ -44,10 +34,6 @@ namespace UnityEngine {
 		public static Camera main {
 			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
 		}
-
-		public float aspect {
-			get { return (float)Screen.width / Screen.height; }
-		}
 	}
 
 	public class Collider : Behaviour {
@@ -55,19 +41,16 @@ namespace UnityEngine {
 
 	public class BoxCollider : Collider {
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 
 	public class Collider2D : Behaviour {
 	}
 
 	public class BoxCollider2D : Collider2D {
-		public Vector2 size = Vector2.one;
 	}
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1;
 		public bool loop;
 
 		public bool isPlaying { get; private set; }
@@ -75,10 +58,6 @@ namespace UnityEngine {
 		public void Play() {
 			isPlaying = true;
 			Record(clip);
-		}
-
-		public void Stop() {
-			isPlaying = false;
 		}
 
 		public static void PlayClipAtPoint(AudioClip sound, Vector3 position, float volumeScale = 1) {

@@ -30,16 +30,8 @@ namespace UnityEngine {
 	public static class Random {
 		private static System.Random random = new System.Random(0);
 
-		public static float value {
-			get { return (float)random.NextDouble(); }
-		}
-
 		public static int Range(int min, int max) {
 			return max <= min ? min : random.Next(min, max);
-		}
-
-		public static float Range(float min, float max) {
-			return min + (float)random.NextDouble() * (max - min);
 		}
 	}
 
@@ -157,10 +149,7 @@ namespace UnityEngine {
 	}
 
 	public enum KeyCode {
-		None, Escape, Return, Space, Backspace, Tab, LeftArrow, RightArrow, UpArrow, DownArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
+		Escape, F4, F5, F6, F11
 	}
 
 	public class WaitForSeconds {

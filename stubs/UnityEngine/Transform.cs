@@ -66,16 +66,6 @@ namespace UnityEngine {
 			set { localRotation = value; }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 eulerAngles {
-			get { return localEulerAngles; }
-			set { localEulerAngles = value; }
-		}
-
 		public Transform root {
 			get { return parentValue == null ? this : parentValue.root; }
 		}
