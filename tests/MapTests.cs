@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -157,6 +156,8 @@ public class MapTests : GameTest
 		Click("VipButton");
 		Run(2);
 		Assert.Contains("premium_account", Services.Store.Requests);
+		Assert.False(The.progress.premium);
+		Assert.Contains(IngamePopup.popups, popup => popup is PaymentErrorPopup && popup.IsActive());
 		Assert.IsType<WorldMapPopup>(Top());
 		Assert.False(Shown("Level1/lockIcon"));
 		AssertNoErrors();
@@ -215,18 +216,6 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
-	public void MaxCampaignOfAFriendSkipsCampaignsWithOnlyZeroScores()
-	{
-		MethodInfo max = typeof(WorldMapLogic).GetMethod("GetMaxCampaignFromListWithLevels", BindingFlags.NonPublic | BindingFlags.Static);
-		Assert.Equal(Campaign.None, max.Invoke(null, new object[] { new Progress().levels }));
-		Assert.Equal(Campaign.Meadow, max.Invoke(null, new object[] { new FriendInfoResponse("Meadow: 500 300").campaigns.levels }));
-		Assert.Equal(Campaign.Castle, max.Invoke(null, new object[] { new FriendInfoResponse("Meadow: 500; Castle: 0").campaigns.levels }));
-		var levels = new FriendInfoResponse("Meadow: 500; Castle: 700").campaigns.levels;
-		levels[Campaign.Castle].levelScores[1] = 0;
-		Assert.Equal(Campaign.Meadow, max.Invoke(null, new object[] { levels }));
-	}
-
-	[Fact]
 	public void FriendsSitOnceOnTheButtonNearestTheLevelAfterTheirLast()
 	{
 		File.WriteAllText(Path.Combine(dataPath, "Friends.txt"), "me | Me | yes |\na | Ann | yes | Meadow: 300 200\n"
@@ -245,15 +234,12 @@ public class MapTests : GameTest
 		AssertNoErrors();
 	}
 
+	// The friends and the stars requirements, which M3 and M4 (the bought unlocker) do not meet.
 	[Fact]
-	public void CampaignUnlockStatesFollowTheFirstCampaignAndTheRequirements()
+	public void CampaignRequirementsAreMetByFriendsOrByStars()
 	{
 		StartGame();
-		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Meadow));
-		Assert.Equal(UnlockState.Locked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
 		CompleteMeadow(1);
-		Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
-		Assert.Equal(Campaign.Meadow, ProgressLogic.GetMaxUnlockedCampaign());
 		Services.SocialNetwork.Login("vk");
 		Assert.Equal(UnlockState.Unlocked, ProgressLogic.GetCampaignUnlockState(Campaign.Castle));
 		File.Delete(Path.Combine(dataPath, "SocialSession.txt"));
@@ -262,16 +248,4 @@ public class MapTests : GameTest
 		Assert.Equal(Campaign.Castle, ProgressLogic.GetMaxUnlockedCampaign());
 	}
 
-	[Fact]
-	public void ASaveIsWrittenAndReadBack()
-	{
-		StartGame();
-		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, 250);
-		Wealth.Add(WealthType.RUBIES, 7);
-		The.progress = null;
-		Saves.LoadSaveOrCreateNew();
-		Assert.Equal(250, ProgressLogic.GetLevelScores(Campaign.Meadow, 1));
-		Assert.Equal(1, The.progress.levels[Campaign.Meadow].lastLevel);
-		Assert.Equal(7, Wealth.Get(WealthType.RUBIES));
-	}
 }

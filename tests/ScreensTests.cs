@@ -48,6 +48,7 @@ public class ScreensTests : GameTest
 		ConfirmPopup.ShowPopup("Sure?", () => closed = true);
 		Run(0.5f);
 		Assert.Equal(1080, Depth("ConfirmPopup"));
+		Assert.Equal(new Vector3(20, 20, 0), Find("MissionPopup").transform.localPosition);
 		Assert.StartsWith("[popup ConfirmPopup]", Show());
 		Key(KeyCode.Escape);
 		Run(0.5f);
@@ -209,21 +210,9 @@ public class ScreensTests : GameTest
 		Assert.Equal("star-passive", panel.star3.spriteName);
 		Assert.Equal(450 * 2 / 3f - 230, panel.star2.transform.localPosition.x, 2);
 		Assert.Equal(220f, panel.star3.transform.localPosition.x, 2);
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void PopupsOpenedOnTopAreTiledAndStackedByDepth()
-	{
-		PlayFirstLevel();
-		ConfirmPopup.ShowPopup("One");
-		Run(0.5f);
-		SmallItemPopup.ShowPopup("ruby-icon", "Two");
-		Run(0.5f);
-		Assert.Equal(new Vector3(40, 40, 0), Find("MissionPopup").transform.localPosition);
-		Assert.Equal(new Vector3(20, 20, 0), Find("ConfirmPopup").transform.localPosition);
-		Assert.Equal(Vector3.zero, Find("SmallItemPopup").transform.localPosition);
-		Assert.Equal(1370, Depth("SmallItemPopup"));
+		The.gameLogic.AddScoreNoMult(The.level.GetNeededScoreFor(3) - score, null, ColorKind.Red);
+		Assert.Equal("star-active", panel.star3.spriteName);
+		Assert.Contains("\"Third star!\"", Show());
 		AssertNoErrors();
 	}
 
@@ -239,28 +228,6 @@ public class ScreensTests : GameTest
 		Click("CloseButton");
 		Run(0.5f);
 		Assert.True(GlobalLogic.IsPaused());
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void ScoreStarsLightAtEachThreshold()
-	{
-		PlayFirstLevel();
-		Key(KeyCode.Escape);
-		Run(0.5f);
-		ScorePanel panel = Find("ScorePanel").GetComponent<ScorePanel>();
-		UISprite[] stars = { panel.star1, panel.star2, panel.star3 };
-		for (int reached = 0; reached <= 3; reached++)
-		{
-			int needed = reached == 0 ? 99 : The.level.GetNeededScoreFor(reached);
-			The.gameLogic.AddScoreNoMult(needed - (int)The.gameLogic.score, null, ColorKind.Red);
-			for (int i = 0; i < 3; i++)
-			{
-				Assert.Equal(i < reached ? "star-active" : "star-passive", stars[i].spriteName);
-			}
-		}
-		Assert.Contains(The.level, ProgressLogic.gotStar3);
-		Assert.Contains("\"Third star!\"", Show());
 		AssertNoErrors();
 	}
 

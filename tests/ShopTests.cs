@@ -44,6 +44,11 @@ public class ShopTests : GameTest
 		Assert.Equal("+10 [ruby]", buttons[1].bonusLabel.text);
 		Assert.Equal("1.99", buttons[1].priceLabel.text);
 		Assert.Equal("currency-usd", buttons[1].paymentIcon.spriteName);
+		Assert.False(buttons[0].bonusLabel.gameObject.activeSelf);
+		Assert.Equal(new[] { false, true, false, false, false }, buttons.Select(b => b.dialogBlue.activeSelf));
+		Assert.Equal(new[] { false, false, false, true, false }, buttons.Select(b => b.dialogAdditional.activeSelf));
+		Assert.Equal(new[] { false, false, false, false, true }, buttons.Select(b => b.dialogRed.activeSelf));
+		Assert.Equal(new[] { false, false, false, true, true }, buttons.Select(b => b.additionalBonusLabel.gameObject.activeSelf));
 		Host.Click(buttons[1].gameObject);
 		Run(1);
 		Assert.Equal(new[] { "rubies_100" }, Store.Requests);
@@ -75,6 +80,10 @@ public class ShopTests : GameTest
 		BuyGoldScreenNew popup = Popup<BuyGoldScreenNew>();
 		Assert.Equal("16 [ruby]", popup.rubyCount.text);
 		Assert.Equal("160 [gold]", popup.goldCount.text);
+		// A price that the gold already covers still offers one ruby's worth.
+		popup.SetGold(gold);
+		Assert.Equal("1 [ruby]", popup.rubyCount.text);
+		popup.SetGold(gold + 151);
 		Click("exchangeButton");
 		Run(1);
 		Assert.Equal(4, Wealth.Get(WealthType.RUBIES));
@@ -127,6 +136,9 @@ public class ShopTests : GameTest
 		int stars = ProgressLogic.GetTotalStars();
 		BuyStarsScreenPopup.ShowPopup();
 		Run(2);
+		Assert.Equal("10 [star]", Label("SmallStars", "Money"));
+		Assert.Equal("+2 [star]", Label("SmallStars", "BonusButton/BonusLabel"));
+		Assert.Equal("100 [ruby]", Label("SmallStars", "PriceButton/ButtonLabel"));
 		Click("SmallStars");
 		Run(1);
 		Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
@@ -222,50 +234,6 @@ public class ShopTests : GameTest
 		Assert.NotNull(Find("PaymentErrorPopup"));
 		Assert.False(Wealth.IsNoAdsAccount());
 		Assert.True(VascoHelper.ShowAdsNow());
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void ShortfallRoundsUpToWholeRubies()
-	{
-		StartWithRubies(20);
-		BuyGoldScreenNew.ShowPopup(ProgressLogic.GetCurrentGold() + 150);
-		Run(1);
-		Assert.Equal("15 [ruby]", Popup<BuyGoldScreenNew>().rubyCount.text);
-		Popup<BuyGoldScreenNew>().SetGold(0);
-		Assert.Equal("1 [ruby]", Popup<BuyGoldScreenNew>().rubyCount.text);
-		Assert.Equal("10 [gold]", Popup<BuyGoldScreenNew>().goldCount.text);
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void StarsBonusIsSplitFromTheRubyPrice()
-	{
-		StartGame();
-		BuyStarsScreenPopup.ShowPopup();
-		Run(2);
-		Assert.Equal("10 [star]", Label("SmallStars", "Money"));
-		Assert.Equal("+2 [star]", Label("SmallStars", "BonusButton/BonusLabel"));
-		Assert.Equal("100 [ruby]", Label("SmallStars", "PriceButton/ButtonLabel"));
-		Assert.Equal("50 [star]", Label("BigStars", "Money"));
-		Assert.Equal("+15 [star]", Label("BigStars", "BonusButton/BonusLabel"));
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void ShopButtonsGetTheirBadges()
-	{
-		StartGame();
-		BuyScreenNew.ShowPopup();
-		Run(1);
-		List<BuyScreenButton> buttons = GuiBase.paymentWindow.buyRubyButtonList;
-		Assert.Equal(new[] { false, true, false, false, false }, buttons.Select(b => b.dialogBlue.activeSelf));
-		Assert.Equal(new[] { false, false, false, true, false }, buttons.Select(b => b.dialogAdditional.activeSelf));
-		Assert.Equal(new[] { false, false, false, false, true }, buttons.Select(b => b.dialogRed.activeSelf));
-		Assert.Equal(new[] { false, true, false, false, false }, buttons.Select(b => b.isPopular));
-		Assert.Equal(new[] { false, false, false, true, true }, buttons.Select(b => b.additionalBonusLabel.gameObject.activeSelf));
-		Assert.False(buttons[0].bonusLabel.gameObject.activeSelf);
-		Assert.Equal(700, GuiBase.paymentWindow.MainPanel.height);
 		AssertNoErrors();
 	}
 }

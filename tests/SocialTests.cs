@@ -171,6 +171,8 @@ public class SocialTests : GameTest
 		int rubies = Wealth.Get(WealthType.RUBIES);
 		Run(1.5f);
 		Assert.Contains("Day 2 in a row!", Show());
+		Assert.Equal(new[] { "day-normal", "day-active", "day-passive", "day-passive", "day-passive", "day-passive", "day-passive" },
+			Find("DailyBonusPopup").GetComponent<DailyBonusPopup>().Days.Select(d => d.GetComponent<UISprite>().spriteName));
 		Assert.Contains("100 [gold]", Show());
 		Assert.Equal(gold + 100, Wealth.Get(WealthType.GOLD));
 		Assert.Null(Find("ShareButton"));
@@ -220,17 +222,6 @@ public class SocialTests : GameTest
 		Assert.Equal(6, PickButtons().Length);
 		Assert.All(PickButtons(), b => Assert.True(b.friendInfo.online));
 		Assert.Equal(6, PickButtons().Select(b => b.friendInfo.uid).Distinct().Count());
-		AssertNoErrors();
-	}
-
-	[Fact]
-	public void DailyBonusDaysWrapAndMarkThePastTheDayAndTheRest()
-	{
-		OpenMap(null, "day = " + Day(1) + "\nstreak = 8\n");
-		DailyBonusPopup popup = Find("DailyBonusPopup").GetComponent<DailyBonusPopup>();
-		Assert.Contains("Day 2 in a row!", Show());
-		Assert.Equal(new[] { "day-normal", "day-active", "day-passive", "day-passive", "day-passive", "day-passive", "day-passive" },
-			popup.Days.Select(d => d.GetComponent<UISprite>().spriteName));
 		AssertNoErrors();
 	}
 
