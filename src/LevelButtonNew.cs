@@ -54,7 +54,7 @@ public class LevelButtonNew : MonoBehaviour
         LevelButtonNew closest = null;
         foreach (LevelButtonNew button in buttons)
         {
-            if (button.campaign == index.campaign && button.levelIndex <= index.levelIndex && (closest == null || Mathf.Abs(button.levelIndex - index.levelIndex) < Mathf.Abs(closest.levelIndex - index.levelIndex)))
+            if (button.campaign == index.campaign && button.levelIndex <= index.levelIndex && (closest == null || button.levelIndex > closest.levelIndex))
             {
                 closest = button;
             }
