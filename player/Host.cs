@@ -153,7 +153,7 @@ public static class Host {
 			throw new Exception("call reaches only the popups' ShowPopup methods");
 		}
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
-			.FirstOrDefault(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+			.FirstOrDefault(m => m.Name == "ShowPopup" && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
 			?? throw new Exception("no public static method " + name + " taking " + args.Length + " arguments");
 		object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
 		object result = method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, values, null);

@@ -25,7 +25,6 @@ namespace UnityEngine {
 		public Shader shader;
 		public Texture mainTexture;
 		public Color color = Color.white;
-		private readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
 
 		public Material() {
 		}
@@ -37,8 +36,8 @@ namespace UnityEngine {
 			color = source.color;
 		}
 
+		// A shader property only changes what is drawn, and nothing is drawn.
 		public void SetColor(string propertyName, Color value) {
-			colors[propertyName] = value;
 		}
 	}
 
