@@ -26,7 +26,15 @@ public class AskMassGiftPopup : IngamePopup
         AskMassGiftPopup askMassGiftPopup = PrefabLibrary.GetPreloadedPopup(typeof(AskMassGiftPopup)) as AskMassGiftPopup;
         // The friend list is filled before the popup animates in.
         askMassGiftPopup.UpdateFriendList();
-        askMassGiftPopup.StartAnimation();
+        // Without friends the invite popup has taken its place, and this one stays hidden.
+        if (askMassGiftPopup.totalFriendsFound > 0)
+        {
+            askMassGiftPopup.StartAnimation();
+        }
+        else
+        {
+            NGUITools.SetActive(askMassGiftPopup.gameObject, false);
+        }
     }
 
     protected override void ManualStart()
@@ -67,6 +75,8 @@ public class AskMassGiftPopup : IngamePopup
                 current.SetFriendInfo(this.GetRandomFriend(), MonsterKind.None, 100, 100);
                 current.Reset();
             }
+            // Every reused button is checked again, so the friends it shows are the ones asked.
+            this.checkedFriends = this.friendButtonsList.Where(button => button.friendInfo != null).Select(button => button.friendInfo).ToList();
         }
         else
         {

@@ -44,7 +44,7 @@ public class BigConfirmPopup : IngamePopup
         Header.text = headerText;
 
         // The second button appears only when both its text and its action are given. Otherwise it
-        // is hidden and the close button is moved to x = 0.
+        // is hidden and the close button is moved to x = 0; a later show with both brings them back.
         if (string.IsNullOrEmpty(secondButtonText) || secondButtonAction == null)
         {
             NGUITools.SetActive(ConfirmButton.gameObject, false);
@@ -53,6 +53,8 @@ public class BigConfirmPopup : IngamePopup
         }
         else
         {
+            NGUITools.SetActive(ConfirmButton.gameObject, true);
+            CloseButton.transform.localPosition = PrefabLibrary.GetPopup(typeof(BigConfirmPopup), true).CloseButton.transform.localPosition;
             ConfirmLabel.text = secondButtonText;
             this.secondButtonAction = secondButtonAction;
             // Set replaces any earlier handler, so reusing the popup never stacks clicks. The

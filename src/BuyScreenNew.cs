@@ -80,7 +80,7 @@ public class BuyScreenNew : IngamePopup
                 horizontalMaxCoun = Math.Min(6, horizontalMaxCoun);
 
             // forI is the 1-based position of the pack in priceList. A non-empty availableIndexes
-            // lists, in order, the positions that may get a button.
+            // lists, in order, the positions that may get a button; packs after the last get none.
             int forI = 0;
             foreach (var purchase in priceList)
             {
@@ -90,7 +90,7 @@ public class BuyScreenNew : IngamePopup
                 if (!horizontalButtons || popularIndex < horizontalMaxCoun)
                 {
                     if (availableIndexes != null && availableIndexes.Count > 0)
-                        if (availableIndexes[popularIndex] != forI)
+                        if (popularIndex >= availableIndexes.Count || availableIndexes[popularIndex] != forI)
                             continue;
 
                     var buyButton =

@@ -86,8 +86,8 @@ public class CampaignUnlockPopup : IngamePopup
 		currentCampaign = campaign;
 		
 		// LevelRequirementsNone is the default when the campaign is missing from CampaignSetup or
-		// its config is null, so the Is* checks below still work and the panels are left
-		// unchanged.
+		// its config is null, so the Is* checks below still work and the panels and the unit are
+		// left unchanged.
 		levelRequirements = new LevelRequirementsNone();
 		if (!CampaignSetup.Campaigns.ContainsKey(currentCampaign))
 		{
@@ -106,6 +106,11 @@ public class CampaignUnlockPopup : IngamePopup
 			}
 		}
 		
+		if (levelRequirements.IsRuby())
+		{
+			rubyPanelName.text = string.Format(Localization.Get("rubyPanelName"), Wealth.Get(WealthType.RUBIES), levelRequirements.GetRuby());
+			rubyPanelDescr.text = string.Format(Localization.Get("rubyPanelDescr"), levelRequirements.GetRuby());
+		}
 		if (levelRequirements.IsFriends())
 		{
 			friendsPanelName.text = string.Format(Localization.Get("friendsPanelName"), Friends.GetFriendsCount(), levelRequirements.GetFriends());
@@ -124,7 +129,7 @@ public class CampaignUnlockPopup : IngamePopup
 			buyCampaignsDescr.text = string.Format(Localization.Get("buyCampaignsDescr"), (RubySetup.CampaignUnlockerPrice + " [ruby]"));
 		}
 		
-		if (unitTexture != null)
+		if (unitTexture != null && CampaignConfig.GetCampaign(campaign) != null)
 		{
 			MonsterKind monsterKind = Races.RaceMonster(CampaignConfig.GetCampaign(campaign).Race);
 			

@@ -75,8 +75,10 @@ public class DailyBonusPopup : IngamePopup
         }
 
 
-        // Icons are only switched on here. Any other reward type leaves the label and icons
-        // untouched.
+        // Only the reward's own icon shows. Any other reward type leaves the label untouched.
+        NGUITools.SetActive(RubyIcon, false);
+        NGUITools.SetActive(GoldIcon, false);
+        NGUITools.SetActive(ArtIcon, false);
         switch (bonus.rewardType)
         {
             case RewardType.RUBIES:

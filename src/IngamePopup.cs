@@ -43,9 +43,13 @@ public class IngamePopup : MonoBehaviour {
     private bool tickEnabled;
     private int tickCount;
     private int MaxTickCount = 4;
+    private int appliedDepthIndex;
+    private static int backKeyFrame = -1;
 
     protected void Update() {
-		if (Utils.BackButtonWasPressed()) {
+		// Every shown popup sees the key; only the first in a frame passes it on.
+		if (Utils.BackButtonWasPressed() && backKeyFrame != Time.frameCount) {
+			backKeyFrame = Time.frameCount;
 			CloseLast();
 		}
 		
@@ -157,11 +161,13 @@ public class IngamePopup : MonoBehaviour {
 
 	protected void Unpause() {
 		// The owner unpauses only once no popup is shown, so closing one of several keeps play
-		// paused.
+		// paused; a popup still shown then owns the pause and ends it when it closes.
 		if(wasPausedByPopup && GetVisiblePopupCount() == 0) {
 			GlobalLogic.Unpause();
 			wasPausedByPopup = false;
-		} else {
+		} else if(wasPausedByPopup) {
+			popups.Find(popup => popup.popupShown).wasPausedByPopup = true;
+			wasPausedByPopup = false;
 		}
 	}
 	
@@ -308,6 +314,7 @@ public class IngamePopup : MonoBehaviour {
         {
             tickEnabled = true;
             tickPassed = false;
+            tickCount = 0;
         }
     }
 
@@ -367,10 +374,11 @@ public class IngamePopup : MonoBehaviour {
 	
 	private void ApplyDepth(int depthIndex) {
 		foreach (UIPanel tempPanel in panels) {
-			// This adds to the depth already on each panel, so prefab depths act as offsets inside
-			// the popup.
-			tempPanel.depth += depthIndex;
+			// This adds to the depth already on each panel, less what an earlier show added, so
+			// prefab depths act as offsets inside the popup.
+			tempPanel.depth += depthIndex - appliedDepthIndex;
 		}
+		appliedDepthIndex = depthIndex;
 	}
     
     public void ApplyDepth(Transform trans1) {
@@ -626,7 +634,7 @@ public class IngamePopup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The back key goes to the last popup in the list, and only if that popup is still shown.
+	/// The back key goes to the last shown popup in the list.
 	/// </summary>
 	private static void CloseLast() {
 		if(popups.Count > 0){
@@ -675,11 +683,11 @@ public class IngamePopup : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Returns the last list entry whether it is shown or not. Indexing an empty list throws, so
+	/// Returns the last shown list entry, else the last entry. Indexing an empty list throws, so
 	/// callers check Count first.
 	/// </summary>
 	public static IngamePopup GetLastVisiblePopup() {
-		return popups[popups.Count - 1];
+		return popups.FindLast(popup => popup.popupShown) ?? popups[popups.Count - 1];
     }
 
     public static bool PopupsShown() {

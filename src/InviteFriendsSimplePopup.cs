@@ -30,6 +30,7 @@ public class InviteFriendsSimplePopup : IngamePopup
 					popup.onClose = onClose;
 					popup.Init();
 					popup.StartAnimation();
+					shownBenefits = true;
 				}
 				else
 				{

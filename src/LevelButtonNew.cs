@@ -19,13 +19,15 @@ public class LevelButtonNew : MonoBehaviour
 
     /// <summary>
     /// With moveOut the avatar slides out of the button to its place; an older avatar of the same
-    /// friend goes.
+    /// friend goes, and the new one slides on from where it was.
     /// </summary>
     public void AddFriend(FriendButtonUnity prefab, FriendInfo friendInfo, bool moveOut, bool me)
     {
         FriendButtonUnity old = friendsOnMap.Find(friend => friend != null && friend.friendInfo.uid == friendInfo.uid);
+        Vector3? oldPosition = null;
         if (old != null)
         {
+            oldPosition = old.transform.position;
             friendsOnMap.Remove(old);
             NGUITools.Destroy(old.gameObject);
         }
@@ -35,7 +37,13 @@ public class LevelButtonNew : MonoBehaviour
         avatar.SetFriend(friendInfo);
         friendsOnMap.Add(avatar);
         Vector3 place = new Vector3(friendSpacing * count, friendSpacing, 0);
-        if (moveOut)
+        if (oldPosition != null)
+        {
+            // The friend's avatar goes on from where the older one was, on this button or another.
+            avatar.transform.position = oldPosition.Value;
+            TweenPosition.Begin(avatar.gameObject, 0.5f, place);
+        }
+        else if (moveOut)
         {
             TweenPosition.Begin(avatar.gameObject, 0.5f, place);
         }

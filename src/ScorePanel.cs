@@ -259,8 +259,8 @@ public class ScorePanel : MonoBehaviour {
 	}
 	
 	static string ConvertTime(float time) {
-		// Minutes are floored and seconds rounded to two digits, so 125.7 gives 2:06.
-		return string.Format("{0:0}:{1:00}", Mathf.Floor(time/60), (time % 60));
+		// The time is rounded to whole seconds first, so 125.7 gives 2:06 and 59.7 gives 1:00.
+		return string.Format("{0:0}:{1:00}", Mathf.Floor(Mathf.Round(time)/60), (Mathf.Round(time) % 60));
 	}
 	
 	public void SyncTime(float time) {

@@ -90,7 +90,7 @@ public class ScrollToggleList : MonoBehaviour
 
 		enabledCallbacks = false;
 
-		float value = (float)current / (max - 1);
+		float value = max > 1 ? (float)current / (max - 1) : 0;
 		progress.value = value;
 
 		enabledCallbacks = true;

@@ -171,7 +171,7 @@ public class StretchToFill : ScreenSizeListener
 					float height = uiRoot.minimumHeight;
 					float height2 = uiRoot.maximumHeight;
 					
-					float scaleMinimum = Math.Min(Screen.height / height, Screen.height / height2);
+					float scaleMinimum = Screen.height / Mathf.Clamp(Screen.height, height, height2);
 					
 					diff = scaleMinimum;
 					

@@ -436,14 +436,14 @@ public class WorldMapLogic : MonoBehaviour
             Debug.LogError(friendInfo);
             return;
         }
-        // The stored position is updated only when one already exists.
+        // The new position is stored after the last one is read.
         CampaignLevelIndex lastKnownPosition = GetFriendLastKnownPosition(friendInfo);
         LevelButtonNew oldBtn = null;
         if (lastKnownPosition != null)
         {
-            SetFriendLastKnownPosition(friendInfo, levelIndex);
             oldBtn = GetLevelButton(lastKnownPosition);
         }
+        SetFriendLastKnownPosition(friendInfo, levelIndex);
         
         LevelButtonNew btn = GetLevelButton(levelIndex);
         

@@ -34,6 +34,11 @@ public class WorldMapSimpleScript : MonoBehaviour
         EventDelegate.Set(nextPage.onClick, NextPage);
         EventDelegate.Set(prevPage.onClick, PrevPage);
 		EventDelegate.Set(campaignSelectionButton.onClick, SelectCampaign);
+        // A second Init, on a reused popup, drops the grid the first one made.
+        foreach (LevelButtonNewNGUI levelButton in levelButtons)
+        {
+            NGUITools.Destroy(levelButton.gameObject);
+        }
         levelButtons = new List<LevelButtonNewNGUI>();
         // The prefab is hidden as a template. Clones are activated when they are created in
         // SetCampaign.

@@ -47,6 +47,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void M1_MapStartsOnFirstCampaignAndPlayOpensNextLevel()
 	{
+		File.WriteAllText(Path.Combine(dataPath, "Friends.txt"), "me | Me | yes |\n");
 		Services.SocialNetwork.Login("vk");
 		StartGame();
 		Assert.True(File.Exists(Path.Combine(dataPath, "progress.json")));
@@ -62,7 +63,10 @@ public class MapTests : GameTest
 		Click("PlayButton");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(1, The.level.IndexTotal);
+		ProgressLogic.SetLevelCompleted(Campaign.Meadow, 1, 1);
 		LoadScene("WorldMap");
+		// My avatar comes over from the level it stood on to the next one.
+		Assert.True(Find("Level2").transform.Find("MyAvatar").position.x < Find("Level2").transform.position.x);
 		Click("Close");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		AssertNoErrors();
@@ -82,9 +86,11 @@ public class MapTests : GameTest
 		Assert.Equal("Meadow " + last + "/" + last, Text("campaignName"));
 		ClickTimes("prevPage", last + 1);
 		Assert.Equal("Meadow 0/" + last, Text("campaignName"));
+		WorldMapPopup.ShowPopup(Campaign.Meadow);
 		WorldMapPopup.ShowPopup(Campaign.Castle);
 		Run(1);
 		Assert.IsType<WorldMapPopup>(Top());
+		Assert.Equal(3, Top().GetComponentsInChildren<LevelButtonNewNGUI>(true).Length);
 		Assert.Equal("Castle 0/" + LastPage(Campaign.Castle), Text("campaignName"));
 		Click("CloseCross");
 		Run(1);
@@ -137,6 +143,13 @@ public class MapTests : GameTest
 		Assert.IsType<CampaignUnlockPopup>(Top());
 		Assert.Equal("Stars: " + ProgressLogic.GetTotalStars() + " of 10", Text("starPanelName"));
 		Assert.Equal("Friends: 0 of 3", Text("friendsPanelName"));
+		Click("CloseCross");
+		Run(1);
+		CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements = new LevelRequirements(ruby: 50);
+		Click("Level1");
+		Run(1);
+		Assert.Equal("Rubies: 0 of 50", Text("rubyPanelName"));
+		CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements = new LevelRequirements(stars: 10, friends: 3, artifact: ArtifactKind.UnlockerRuby);
 		Click("StarsButton");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(1, The.level.IndexTotal);
@@ -161,6 +174,11 @@ public class MapTests : GameTest
 		Assert.IsType<WorldMapPopup>(Top());
 		Assert.False(Shown("Level1/lockIcon"));
 		AssertNoErrors();
+		// A campaign the setup does not have still opens the popup.
+		CampaignUnlockPopup.ShowPopup(Campaign.None, null, null);
+		Run(1);
+		Assert.IsType<CampaignUnlockPopup>(Top());
+		Assert.All(PlayerLoop.Errors, e => Assert.StartsWith("CampaignSetup not contains", e));
 	}
 
 	[Fact]

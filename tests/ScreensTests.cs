@@ -45,6 +45,8 @@ public class ScreensTests : GameTest
 		Tap(0, 5);
 		Assert.Equal(15, The.gameLogic.movesLeft);
 		bool closed = false;
+		// Persistent, it stays last in the list once closed, hidden: the back key passes it.
+		Object.FindObjectOfType<PrefabConfig>().popups.Find(p => p.name == "ConfirmPopup").GetComponent<ConfirmPopup>().persistent = true;
 		ConfirmPopup.ShowPopup("Sure?", () => closed = true);
 		Run(0.5f);
 		Assert.Equal(1080, Depth("ConfirmPopup"));
@@ -73,9 +75,12 @@ public class ScreensTests : GameTest
 		Run(0.5f);
 		bool confirmed = false;
 		bool closed = false;
+		// The same popup, shown first with one button, gets its second button back.
+		ConfirmPopup.ShowPopup("Sure?");
 		ConfirmPopup.ShowPopup("Buy it?", "Yes", () => confirmed = true, () => closed = true);
 		Run(0.5f);
 		Assert.Contains("\"Buy it?\"", Show());
+		Assert.Equal(-120f, Find("CloseButton").transform.localPosition.x);
 		Click("ConfirmButton");
 		Run(0.5f);
 		Assert.True(confirmed);
@@ -86,7 +91,10 @@ public class ScreensTests : GameTest
 		Assert.StartsWith("[popup BigConfirmPopup]", Show());
 		Assert.Null(Find("ConfirmButton"));
 		Assert.Equal(0f, Find("CloseButton").transform.localPosition.x);
-		Click("CloseButton");
+		BigConfirmPopup.ShowPopup("More?", "Yes", () => confirmed = false);
+		Click("ConfirmButton");
+		Run(0.5f);
+		Assert.False(confirmed);
 		SmallItemPopup.ShowPopup("ruby-icon", "5 rubies");
 		Run(0.5f);
 		Assert.Contains("sprite ruby-icon", Show());
@@ -115,10 +123,15 @@ public class ScreensTests : GameTest
 		Assert.StartsWith("[popup MissionPopup]", screen);
 		Assert.Contains("\"Level 1\"", screen);
 		Assert.Contains("\"" + The.level.GetShortTargetText() + "\"", screen);
+		ConfirmPopup.ShowPopup("Sure?");
 		Run(1.5f);
 		Assert.NotNull(Find("MissionPopup"));
 		Run(1);
 		Assert.Null(Find("MissionPopup"));
+		// The popup on top, which did not make the pause, ends it when it closes last.
+		Assert.True(GlobalLogic.IsPaused());
+		Click("CloseButton");
+		Run(0.5f);
 		Assert.False(GlobalLogic.IsPaused());
 		The.gameLogic.Lose(LostCondition.NoMoves, null);
 		MissionPopup.ShowPopup(The.level);

@@ -113,6 +113,7 @@ public class SocialTests : GameTest
 		AskMassGiftPopup.ShowPopup();
 		Run(1);
 		Assert.Contains("No friend to ask for a gift yet", Show());
+		Assert.DoesNotContain(IngamePopup.popups, p => p is AskMassGiftPopup && p.IsActive());
 		Click("InviteButton");
 		Run(1);
 		Assert.Equal(2, PickButtons().Length);

@@ -38,6 +38,11 @@ public class UiTests : GameTest
 		Frame();
 		Assert.Equal(new[] { 1280, 2276 }, new[] { backdrop.width, backdrop.height });
 		Assert.Equal(8.789f, clouds.localScale.y, 3);
+		// A flexible root within its heights draws one unit a pixel.
+		Find("UIRoot").GetComponent<UIRoot>().scalingStyle = UIRoot.Scaling.Flexible;
+		Screen.SetResolution(1024, 768, false);
+		Frame();
+		Assert.Equal(new[] { 1024, 768 }, new[] { backdrop.width, backdrop.height });
 		AssertNoErrors();
 	}
 
