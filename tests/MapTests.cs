@@ -145,11 +145,12 @@ public class MapTests : GameTest
 		Assert.Equal("Friends: 0 of 3", Text("friendsPanelName"));
 		Click("CloseCross");
 		Run(1);
+		LevelRequirements castleRequirements = CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements;
 		CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements = new LevelRequirements(ruby: 50);
 		Click("Level1");
 		Run(1);
 		Assert.Equal("Rubies: 0 of 50", Text("rubyPanelName"));
-		CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements = new LevelRequirements(stars: 10, friends: 3, artifact: ArtifactKind.UnlockerRuby);
+		CampaignConfig.GetCampaign(Campaign.Castle).levelRequirements = castleRequirements;
 		Click("StarsButton");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(1, The.level.IndexTotal);
