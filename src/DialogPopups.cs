@@ -290,9 +290,9 @@ public class BuyStarsScreenPopup : IngamePopup
 	/// </summary>
 	private void Prepare()
 	{
-		foreach (var gold in buyGold)
+		foreach (var item in buyGold)
 		{
-			gold.GetComponent<UIPanel>().alpha = 0f;
+			item.GetComponent<UIPanel>().alpha = 0f;
 		}
 	}
 
@@ -322,13 +322,13 @@ public class BuyStarsScreenPopup : IngamePopup
 				bonusStars = 1;
 			}
 
-	        var bnsBut = item.transform.FindChild("BonusButton");
-	        if (bnsBut != null)
+	        var bonusButton = item.transform.FindChild("BonusButton");
+	        if (bonusButton != null)
 	        {
 		        if (bonusStars > 0)
-		        	bnsBut.FindChild("BonusLabel").GetComponent<UILabel>().text = "+" + bonusStars + " [star]";
+		        	bonusButton.FindChild("BonusLabel").GetComponent<UILabel>().text = "+" + bonusStars + " [star]";
 		        else
-		        	NGUITools.SetActive(bnsBut.gameObject, false);
+		        	NGUITools.SetActive(bonusButton.gameObject, false);
 			}
 			else
 			{
@@ -358,9 +358,9 @@ public class BuyStarsScreenPopup : IngamePopup
 
 	protected override void BeforeClose()
 	{
-		foreach (var gold in buyGold)
+		foreach (var item in buyGold)
 		{
-			panels.Add(gold.GetComponent<UIPanel>());
+			panels.Add(item.GetComponent<UIPanel>());
 		}
 	}
 
@@ -370,21 +370,21 @@ public class BuyStarsScreenPopup : IngamePopup
         {
 				TweenAlpha lastTween = null;
 				int i = 0;
-				foreach (var gold in buyGold)
+				foreach (var item in buyGold)
 				{
-					gold.GetComponent<UIPanel>().alpha = 0f;
-	                NGUITools.SetActive(gold, true);
-	                var tween = TweenPosition.Begin(gold, animTime, gold.transform.localPosition);
+					item.GetComponent<UIPanel>().alpha = 0f;
+	                NGUITools.SetActive(item, true);
+	                var tween = TweenPosition.Begin(item, animTime, item.transform.localPosition);
 	                tween.from = new Vector3(0, 0, -10);
 	                tween.method = moveMethod;
 	                // Items are staggered by delay * i. With 0.1 and 0.3, the fourth item starts
 	                // at 0.3 and ends at 0.6.
 	                tween.delay = delay*i;
 
-	                var tween2 = TweenAlpha.Begin(gold, animTime, 1f);
-	                tween2.from = 0;
-	                tween2.delay = delay * i;
-				    lastTween = tween2;
+	                var fadeTween = TweenAlpha.Begin(item, animTime, 1f);
+	                fadeTween.from = 0;
+	                fadeTween.delay = delay * i;
+				    lastTween = fadeTween;
 	                i++;
 	            }
 	            // Purchase clicks are wired only when the last fade finishes, so items cannot be
@@ -394,9 +394,9 @@ public class BuyStarsScreenPopup : IngamePopup
 				{
 					int j = 0;
 					AddActions();
-					foreach (var gold in buyGold)
+					foreach (var item in buyGold)
 					{
-	                    foreach (UIButton button in gold.GetComponents<UIButton>())
+	                    foreach (UIButton button in item.GetComponents<UIButton>())
 	                    {
 	                        if (button.tweenTarget.name != "ButtonLabel")
 	                        {
@@ -469,8 +469,8 @@ public class LoginPopup : IngamePopup
 			// In the Google-only case the prefab must contain a Google button. Otherwise it is
 			// treated like being unable to log in.
 			if (!forced && Auth.CanLogin() && !Auth.CanLoginWithFacebook() && Auth.CanLoginWithGoogle()){
-				LoginPopup pPopup = PrefabLibrary.GetPopup(typeof(LoginPopup), true) as LoginPopup;
-				if(pPopup.loginButtons == null || pPopup.loginButtons.googleLoginButton == null)
+				LoginPopup prefabPopup = PrefabLibrary.GetPopup(typeof(LoginPopup), true) as LoginPopup;
+				if(prefabPopup.loginButtons == null || prefabPopup.loginButtons.googleLoginButton == null)
 				{
 					Debug.LogWarning("Cant show login popup - cannot login");
 					if(loginAction != null)
@@ -539,9 +539,9 @@ public class WaitingRubyPopup : IngamePopup
 
 	private int rubyCount;
 
-	public void SetRubies(int get)
+	public void SetRubies(int rubies)
 	{
-		rubyCount = get;
+		rubyCount = rubies;
 	}
 	protected override void ManualAwake()
 	{
@@ -660,20 +660,20 @@ public class PreWinLevelPopup : IngamePopup
 	{
 		// The auto-close timeout is 2000, or 800 for bots. It grows by 700 when the win-condition
 		// text is shown, for example 2000 becomes 2700.
-		int t02 = 700;
-		int t11 = 2000;
+		int winConditionTime = 700;
+		int closeTimeout = 2000;
 		if (GlobalSetup.bot)
 		{
-			t11 = 800;
+			closeTimeout = 800;
 		}
         
         if (loseTextLabel != null)
         {
             loseTextLabel.text = Localization.Get(The.level.WinCondition.ToString());
-            t11 += t02;
+            closeTimeout += winConditionTime;
         }
         
-        UIUtils.SetTimeout(Close, t11, "LiveLostAnimationAutoClose", true, false);
+        UIUtils.SetTimeout(Close, closeTimeout, "LiveLostAnimationAutoClose", true, false);
 	}
 }
 
