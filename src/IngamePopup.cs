@@ -381,8 +381,8 @@ public class IngamePopup : MonoBehaviour {
 		appliedDepthIndex = depthIndex;
 	}
     
-    public void ApplyDepth(Transform trans1) {
-        foreach(UIPanel tempPanel in trans1.GetComponentsInChildren<UIPanel>()) {
+    public void ApplyDepth(Transform root) {
+        foreach(UIPanel tempPanel in root.GetComponentsInChildren<UIPanel>()) {
             if (!panels.Contains(tempPanel)) {
                 // Panels attached after showing get the main panel's depth added once, so they
                 // render above the popup. The Contains check keeps each panel from being shifted
@@ -441,11 +441,11 @@ public class IngamePopup : MonoBehaviour {
 			keyGameObjects.Add(CloseCross.gameObject);
 		}
 		GameObject previousButton = null;
-		foreach(GameObject testGameObject in keyGameObjects) {
-			Debug.Log(testGameObject.name);
-			UIButtonKeys keys = testGameObject.GetComponent<UIButtonKeys>();
+		foreach(GameObject keyGameObject in keyGameObjects) {
+			Debug.Log(keyGameObject.name);
+			UIButtonKeys keys = keyGameObject.GetComponent<UIButtonKeys>();
 			if(keys == null) {
-				keys = testGameObject.AddComponent<UIButtonKeys>();
+				keys = keyGameObject.AddComponent<UIButtonKeys>();
 			}
 			
 			if(previousButton != null) {
@@ -456,28 +456,28 @@ public class IngamePopup : MonoBehaviour {
 					keys.selectOnDown = previousKeys;
 				}
 				if(previousKeys.selectOnLeft == null && previousKeys.selectOnUp == null) {
-					previousKeys.selectOnLeft = testGameObject.GetComponent<UIButtonKeys>();
-					previousKeys.selectOnUp = testGameObject.GetComponent<UIButtonKeys>();
+					previousKeys.selectOnLeft = keyGameObject.GetComponent<UIButtonKeys>();
+					previousKeys.selectOnUp = keyGameObject.GetComponent<UIButtonKeys>();
 				}
 				
 			}
 
-			previousButton = testGameObject;
+			previousButton = keyGameObject;
 		}
 
-		foreach(GameObject testGameObject in keyGameObjects) {
-			if(testGameObject.GetComponent<Collider>().enabled) {
+		foreach(GameObject keyGameObject in keyGameObjects) {
+			if(keyGameObject.GetComponent<Collider>().enabled) {
 				
-				Debug.Log("Activew: " + testGameObject.name);
-				testGameObject.GetComponent<UIButtonKeys>().startsSelected = true;
+				Debug.Log("Activew: " + keyGameObject.name);
+				keyGameObject.GetComponent<UIButtonKeys>().startsSelected = true;
 
-				testGameObject.GetComponent<UIButtonKeys>().enabled = false;
-				testGameObject.GetComponent<UIButtonKeys>().enabled = true;
+				keyGameObject.GetComponent<UIButtonKeys>().enabled = false;
+				keyGameObject.GetComponent<UIButtonKeys>().enabled = true;
 				if(!NGUITools.GetActive(UICamera.selectedObject)) {
-					UICamera.selectedObject = testGameObject;
+					UICamera.selectedObject = keyGameObject;
 				}
 				else {
-					UICamera.Notify(testGameObject, "OnHover", true);
+					UICamera.Notify(keyGameObject, "OnHover", true);
 				}
 				
 				break;
@@ -627,8 +627,7 @@ public class IngamePopup : MonoBehaviour {
 			if(!activePopup.popupShown || activePopup.popupInHidingProcess) {
 				return PopupStartDepth;
 			}
-			UIPanel tempPanel = activePopup.mainUIPanel;
-			return tempPanel.depth;
+			return activePopup.mainUIPanel.depth;
 		}
 		return PopupStartDepth;
 	}
@@ -650,8 +649,8 @@ public class IngamePopup : MonoBehaviour {
         
     }
 
-    internal void SetEscButton(UIButton toMapButton) {
-		onEscButton = toMapButton;
+    internal void SetEscButton(UIButton escButton) {
+		onEscButton = escButton;
 	}
 
 	/// <summary>
@@ -711,8 +710,8 @@ public class IngamePopup : MonoBehaviour {
 			tempPopup.StartAutoFocusButtonAnimation();
 		}
 		if(GuiSettings.EnabledPopupTiles()) {
-			float xValue = GuiSettings.GetPopupTilesXMovement();
-			float yValue = GuiSettings.GetPopupTilesYMovement();
+			float xStep = GuiSettings.GetPopupTilesXMovement();
+			float yStep = GuiSettings.GetPopupTilesYMovement();
 
 			int popupIndex = 0;
 			List<IngamePopup> visiblePopups = new List<IngamePopup>();
@@ -727,8 +726,8 @@ public class IngamePopup : MonoBehaviour {
 
 			foreach(IngamePopup tempPopup in visiblePopups) {
 				TweenPosition tween = tempPopup.GetComponent<TweenPosition>();
-				float posX = xValue*popupIndex;
-				float posY = yValue*popupIndex;
+				float posX = xStep*popupIndex;
+				float posY = yStep*popupIndex;
 				if(tween != null && tween.enabled) {
 					// The 0.0001 tolerance avoids restarting a tween that already heads to the
 					// same spot.
@@ -736,10 +735,10 @@ public class IngamePopup : MonoBehaviour {
 						// The new tween keeps the running tween's finish delegates, so the pending
 						// open or close callback still fires.
 						List<EventDelegate> prevDelegates = tween.onFinished;
-						TweenPosition newPosition = TweenPosition.Begin(tempPopup.gameObject, 0.3f, new Vector3(posX, posY, tween.to.z));
-						newPosition.onFinished = prevDelegates;
-						newPosition.method = UITweener.Method.BubblingIn;
-						newPosition.animationCurve = null;
+						TweenPosition newTween = TweenPosition.Begin(tempPopup.gameObject, 0.3f, new Vector3(posX, posY, tween.to.z));
+						newTween.onFinished = prevDelegates;
+						newTween.method = UITweener.Method.BubblingIn;
+						newTween.animationCurve = null;
 						if(popupIndex == 0) {
 							GuiSettings.PlayOpenPopupSound();
 						}
@@ -748,9 +747,9 @@ public class IngamePopup : MonoBehaviour {
 				} else {
 					Vector3 position = tempPopup.transform.localPosition;
 					if(Math.Abs(position.x - posX) > 0.0001f || Math.Abs(position.y - posY) > 0.0001f) {
-						TweenPosition newPosition = TweenPosition.Begin(tempPopup.gameObject, 0.3f, new Vector3(posX, posY, position.z));
-						newPosition.method = UITweener.Method.BubblingIn;
-						newPosition.animationCurve = null;
+						TweenPosition newTween = TweenPosition.Begin(tempPopup.gameObject, 0.3f, new Vector3(posX, posY, position.z));
+						newTween.method = UITweener.Method.BubblingIn;
+						newTween.animationCurve = null;
 						if(popupIndex == 0) {
 							GuiSettings.PlayOpenPopupSound();
 						}
