@@ -49,7 +49,7 @@ public class MissionPopup : IngamePopup
 		{
 			if (PopupExists())
 			{
-				MissionPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(MissionPopup)) as MissionPopup;;
+				MissionPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(MissionPopup)) as MissionPopup;
 				
 				popup.SetLevel(level);
 				
@@ -71,7 +71,7 @@ public class MissionPopup : IngamePopup
 		}
 	}
 		
-	public void SetText(string getShortTargetText)
+	public void SetText(string targetText)
 	{
 		if (levelName != null)
 		{
@@ -79,7 +79,7 @@ public class MissionPopup : IngamePopup
 		}
 		if (text != null)
 		{
-			text.text = getShortTargetText;
+			text.text = targetText;
 		}
 		
 		// Bot runs close the popup after 800 ms instead of the default 3000 ms.

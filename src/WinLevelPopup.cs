@@ -121,12 +121,12 @@ public class WinLevelPopup : IngamePopup {
 
 	public void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind){
 		VersusImages.SetTexture (unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-		TweenPosition pos = unitTexture.GetComponent<TweenPosition> ();
-		if (pos != null) {
+		TweenPosition tweenPosition = unitTexture.GetComponent<TweenPosition> ();
+		if (tweenPosition != null) {
 			// Rewinding to 0 replays the slide-in each time the reused popup is shown.
-			pos.tweenFactor = 0f;
-			pos.PlayForward ();
-			pos.enabled = true;
+			tweenPosition.tweenFactor = 0f;
+			tweenPosition.PlayForward ();
+			tweenPosition.enabled = true;
 		}
 	}
 
@@ -151,10 +151,9 @@ public class WinLevelPopup : IngamePopup {
 		
 		starsWidget.SetLevelConfig(currentLevel, (int)The.gameLogic.score, true);
 		
-		UIButton shareButton = ShareButton;
 		// global:: is needed because the private Share method hides the Share type inside this
 		// class. The method itself is passed as the share handler.
-		global::Share.ChooseShareButton(Share, shareButton, ShareButtonFb, ShareButtonOk, ShareButtonGoogle);
+		global::Share.ChooseShareButton(Share, ShareButton, ShareButtonFb, ShareButtonOk, ShareButtonGoogle);
 		
 		if (global::Share.AutoShare()) {
 			global::Share.ShareWin (ProgressLogic.GetStars (currentLevel), DifficultyLevel.Normal, true);
