@@ -30,7 +30,7 @@ public class LoseLevelPopup : IngamePopup
 		if (PopupExists())
 		{
 			Debug.Log("LoseLevelPopup.ShowPopup");
-			LoseLevelPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(LoseLevelPopup)) as LoseLevelPopup;;
+			LoseLevelPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(LoseLevelPopup)) as LoseLevelPopup;
 			popup.onClose = onClose;
 			// This must come before SetLevel, because SetLevel runs Init, which reads
 			// lostCondition for the failed-mission text.
@@ -140,8 +140,8 @@ public class LoseLevelPopup : IngamePopup
 		}
 	}
 	
-	public void SetLoseCondition(LostCondition newlostCondition)
+	public void SetLoseCondition(LostCondition newLostCondition)
 	{
-		lostCondition = newlostCondition;
+		lostCondition = newLostCondition;
 	}
 }

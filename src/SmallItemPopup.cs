@@ -20,7 +20,7 @@ public class SmallItemPopup : IngamePopup
 	{
 		if (PrefabLibrary.PopupExists(typeof(SmallItemPopup)))
 		{
-			SmallItemPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(SmallItemPopup)) as SmallItemPopup;;
+			SmallItemPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(SmallItemPopup)) as SmallItemPopup;
 			popup.SetItem(spriteName, text);
 			popup.onClose = onClose;
 			
