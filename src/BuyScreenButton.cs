@@ -34,40 +34,40 @@ public class BuyScreenButton : MonoBehaviour
         this.currentItemType = itemType;
         // Init leaves the button fully transparent through its panel or widget. Nothing in this
         // class makes it visible again.
-        UIPanel component = base.gameObject.GetComponent<UIPanel>();
-        if (component != null)
+        UIPanel panel = base.gameObject.GetComponent<UIPanel>();
+        if (panel != null)
         {
-            component.alpha = 0f;
+            panel.alpha = 0f;
         }
-        UIWidget component2 = base.gameObject.GetComponent<UIWidget>();
-        if (component2 != null)
+        UIWidget widget = base.gameObject.GetComponent<UIWidget>();
+        if (widget != null)
         {
-            component2.alpha = 0f;
+            widget.alpha = 0f;
         }
         if (horizontalButtons)
         {
             // A count per row of 0 means "pick from screen width": 3 on wide screens, otherwise 2.
-            int num = horizontalButtonsCountPerRow;
-            if (num == 0)
+            int countPerRow = horizontalButtonsCountPerRow;
+            if (countPerRow == 0)
             {
                 if (this.buyScreenPopup.wideScreen)
                 {
-                    num = 3;
+                    countPerRow = 3;
                 }
                 else
                 {
-                    num = 2;
+                    countPerRow = 2;
                 }
             }
             // Grid layout from index ii. With 3 per row and defaults, ii = 4 is column 1, row 1,
             // at (260, -290).
-            base.transform.localPosition = new Vector3((float)(0 + ii % num * this.horizontalWidth), (float)(0 - ii / num * this.horizontalHeight), 0f);
+            base.transform.localPosition = new Vector3(ii % countPerRow * this.horizontalWidth, -(ii / countPerRow * this.horizontalHeight), 0f);
         }
         else
         {
             // Vertical list centred on y = 0 with a 90 step. With total = 5, ii = 0 sits at +180
             // and ii = 4 at -180.
-            base.transform.localPosition = new Vector3(0f, -((float)ii - ((float)total - 1f) / 2f) * 90f, 0f);
+            base.transform.localPosition = new Vector3(0f, -(ii - (total - 1f) / 2f) * 90f, 0f);
         }
         int itemBaseValue = Payments.GetItemBaseValue(this.currentItemType);
         int itemBonusValue = Payments.GetItemBonusValue(this.currentItemType);
@@ -85,7 +85,7 @@ public class BuyScreenButton : MonoBehaviour
             {
                 NGUITools.SetActive(this.bonusLabel.gameObject, true);
                 // The bonus percentage is truncated: base 300 with bonus 100 shows 33.
-                this.bonusLabel.text = string.Format(Localization.Get("BonusFree"), (int)((float)itemBonusValue / (float)itemBaseValue * 100f));
+                this.bonusLabel.text = string.Format(Localization.Get("BonusFree"), (int)((float)itemBonusValue / itemBaseValue * 100f));
             }
             else
             {
@@ -114,12 +114,12 @@ public class BuyScreenButton : MonoBehaviour
         this.priceLabel.text = itemPrice;
         string partnerCurrencyIcon = Payments.GetPartnerCurrencyIcon();
         SdUtils.SetSpriteName(this.paymentIcon.gameObject, partnerCurrencyIcon);
-        bool flag = GlobalSetup.ShowNoAds(this.currentItemType);
+        bool showNoAds = GlobalSetup.ShowNoAds(this.currentItemType);
         if (this.simplePrices)
         {
             if (this.additionalBonusLabel != null)
             {
-                if (flag)
+                if (showNoAds)
                 {
                     NGUITools.SetActive(this.additionalBonusLabel.gameObject, true);
                 }
@@ -131,7 +131,7 @@ public class BuyScreenButton : MonoBehaviour
         }
         else if (this.additionalBonusLabel != null && this.BonusLabelName != null)
         {
-            if (flag)
+            if (showNoAds)
             {
                 NGUITools.SetActive(this.additionalBonusLabel.gameObject, true);
                 NGUITools.SetActive(this.BonusLabelName.gameObject, false);
@@ -144,13 +144,13 @@ public class BuyScreenButton : MonoBehaviour
         }
         // Each badge shows only on the entry whose index equals its id. The default -1 never
         // matches, so those badges stay hidden. popularId defaults to index 2.
-        bool flag2 = additionalBonus2Id == ii;
-        bool flag3 = popularId == ii;
-        bool flag4 = additionalBadgeId == ii;
-        bool flag5 = total - 1 == ii;
+        bool isAdditionalBonus2Entry = additionalBonus2Id == ii;
+        bool isPopularEntry = popularId == ii;
+        bool isAdditionalBadgeEntry = additionalBadgeId == ii;
+        bool isLastEntry = total - 1 == ii;
         if (this.additionalBonusLabel2 != null)
         {
-            if (flag2)
+            if (isAdditionalBonus2Entry)
             {
                 NGUITools.SetActive(this.additionalBonusLabel2.gameObject, true);
                 this.isPopular = true;
@@ -162,7 +162,7 @@ public class BuyScreenButton : MonoBehaviour
         }
         // isPopular is only ever set to true here, never cleared, so it stays set if Init runs
         // again on this object.
-        if (flag3)
+        if (isPopularEntry)
         {
             NGUITools.SetActive(this.dialogBlue, true);
             this.isPopular = true;
@@ -173,7 +173,7 @@ public class BuyScreenButton : MonoBehaviour
         }
         if (this.dialogAdditional != null)
         {
-            if (flag4)
+            if (isAdditionalBadgeEntry)
             {
                 NGUITools.SetActive(this.dialogAdditional, true);
             }
@@ -183,7 +183,7 @@ public class BuyScreenButton : MonoBehaviour
             }
         }
         // The last entry always gets the red badge, and the early return skips hiding it.
-        if (flag5)
+        if (isLastEntry)
         {
             this.isLast = true;
             NGUITools.SetActive(this.dialogRed, true);
