@@ -65,19 +65,19 @@ public class BuyScreenNew : IngamePopup
         if (buyRubyButtonList.Count == 0)
         {
             var priceList = The.paymentService.ListAvailableForSellRubiesPacks();
-            var popularIndex = 0;
+            var buttonIndex = 0;
             // This is the lowest value-per-price ratio over all packs, passed to every button. For
             // example, 100 for 1.0 and 550 for 5.0 gives 100.
-            float superValue = float.MaxValue;
+            float lowestRatio = float.MaxValue;
             foreach (var purchase in priceList)
             {
-                superValue = Math.Min(superValue, (Payments.GetItemValue(purchase) / Payments.GetItemPriceFloat(purchase)));
+                lowestRatio = Math.Min(lowestRatio, (Payments.GetItemValue(purchase) / Payments.GetItemPriceFloat(purchase)));
             }
 
             // At most ButtonMaxCount buttons, and at most 6 in the horizontal layout.
-            int horizontalMaxCoun = Math.Min(ButtonMaxCount, priceList.Length);
+            int maxCount = Math.Min(ButtonMaxCount, priceList.Length);
             if (horizontalButtons)
-                horizontalMaxCoun = Math.Min(6, horizontalMaxCoun);
+                maxCount = Math.Min(6, maxCount);
 
             // forI is the 1-based position of the pack in priceList. A non-empty availableIndexes
             // lists, in order, the positions that may get a button; packs after the last get none.
@@ -87,10 +87,10 @@ public class BuyScreenNew : IngamePopup
                 forI++;
                 // The cap applies only to the horizontal layout. In vertical layout every pack
                 // that passes the filter gets a button.
-                if (!horizontalButtons || popularIndex < horizontalMaxCoun)
+                if (!horizontalButtons || buttonIndex < maxCount)
                 {
                     if (availableIndexes != null && availableIndexes.Count > 0)
-                        if (popularIndex >= availableIndexes.Count || availableIndexes[popularIndex] != forI)
+                        if (buttonIndex >= availableIndexes.Count || availableIndexes[buttonIndex] != forI)
                             continue;
 
                     var buyButton =
@@ -103,16 +103,16 @@ public class BuyScreenNew : IngamePopup
                     // Without a filter, the pack whose base value is 100 marks the popular button.
                     if (availableIndexes == null || availableIndexes.Count == 0)
                         if (Payments.GetItemBaseValue(purchase) == 100)
-                            popularId = popularIndex;
+                            popularId = buttonIndex;
 
 
-                    buyButton.Init(purchase, popularIndex, superValue, horizontalMaxCoun, horizontalButtons, popularId, additionalBadgeId, horizontalButtonsCountPerRow, additionalBonus2Id);
+                    buyButton.Init(purchase, buttonIndex, lowestRatio, maxCount, horizontalButtons, popularId, additionalBadgeId, horizontalButtonsCountPerRow, additionalBonus2Id);
                     buyButton.SetAction(BuyRuby);
 
                     if (buyButton.isPopular)
                         SetAutoFocusButton(buyButton.gameObject);
 
-                    popularIndex++;
+                    buttonIndex++;
                 }
             }
           
@@ -121,7 +121,7 @@ public class BuyScreenNew : IngamePopup
 
             // Panel height is 200 plus 100 per button, so 4 buttons give 600.
             if (!horizontalButtons)
-                MainPanel.height = 200 + popularIndex * 100;
+                MainPanel.height = 200 + buttonIndex * 100;
         }
     }
 
