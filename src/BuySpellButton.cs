@@ -42,12 +42,12 @@ public class BuySpellButton : MonoBehaviour
     private void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind)
     {
         VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-        TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-        if (component != null)
+        TweenPosition tweenPosition = unitTexture.GetComponent<TweenPosition>();
+        if (tweenPosition != null)
         {
-            component.tweenFactor = 0f;
-            component.PlayForward();
-            component.enabled = true;
+            tweenPosition.tweenFactor = 0f;
+            tweenPosition.PlayForward();
+            tweenPosition.enabled = true;
         }
     }
 
@@ -128,9 +128,9 @@ public class BuySpellButton : MonoBehaviour
             NGUITools.SetActive(this.spellUseButton.gameObject, false);
         }
         NGUITools.SetActive(this.spellBuyButton.gameObject, true);
-        int boosterCount2 = RubySetup.GetBoosterCount(newSpellKind);
+        int packCount = RubySetup.GetBoosterCount(newSpellKind);
         int boosterPrice = RubySetup.GetBoosterPrice(newSpellKind);
-        this.spellBuyLabel.text = string.Format(Localization.Get("BuySpellCountPrice"), boosterCount2, boosterPrice + " [ruby]");
+        this.spellBuyLabel.text = string.Format(Localization.Get("BuySpellCountPrice"), packCount, boosterPrice + " [ruby]");
         if (this.spellBuyLabelPrice != null)
         {
             this.spellBuyLabelPrice.text = boosterPrice + " [ruby]";
