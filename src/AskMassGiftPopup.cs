@@ -68,12 +68,12 @@ public class AskMassGiftPopup : IngamePopup
         if (this.friendButtonsList != null && this.friendButtonsList.Count > 0)
         {
             Debug.Log("friend list not empty!");
-            foreach (FriendButton current in this.friendButtonsList)
+            foreach (FriendButton friendButton in this.friendButtonsList)
             {
                 // Each button draws a different friend. Once the pool runs out, GetRandomFriend
                 // returns null.
-                current.SetFriendInfo(this.GetRandomFriend(), MonsterKind.None, 100, 100);
-                current.Reset();
+                friendButton.SetFriendInfo(this.GetRandomFriend(), MonsterKind.None, 100, 100);
+                friendButton.Reset();
             }
             // Every reused button is checked again, so the friends it shows are the ones asked.
             this.checkedFriends = this.friendButtonsList.Where(button => button.friendInfo != null).Select(button => button.friendInfo).ToList();
@@ -83,16 +83,16 @@ public class AskMassGiftPopup : IngamePopup
             if (this.existingFriendsPanel.transform.childCount > 0)
             {
                 Debug.Log("Children found, but list is empty");
-                int num = 0;
-                FriendButton[] componentsInChildren = this.existingFriendsPanel.GetComponentsInChildren<FriendButton>();
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                int slot = 0;
+                FriendButton[] childButtons = this.existingFriendsPanel.GetComponentsInChildren<FriendButton>();
+                for (int i = 0; i < childButtons.Length; i++)
                 {
-                    FriendButton friendButton = componentsInChildren[i];
-                    this.SetPosition(friendButton, num);
+                    FriendButton friendButton = childButtons[i];
+                    this.SetPosition(friendButton, slot);
                     this.friendButtonsList.Add(friendButton);
                     friendButton.Reset();
                     friendButton.SetFriendInfo(this.GetRandomFriend(), MonsterKind.None, 100, 100);
-                    num++;
+                    slot++;
                 }
             }
             else
@@ -111,8 +111,8 @@ public class AskMassGiftPopup : IngamePopup
         }
         int index = UnityEngine.Random.Range(0, this.availableRandomFriends.Count);
         // The drawn friend is removed by uid, so no friend is drawn twice until the next reset.
-        List<FriendInfo> list = new List<FriendInfo>(this.availableRandomFriends.Values);
-        FriendInfo friendInfo = list[index];
+        List<FriendInfo> friends = new List<FriendInfo>(this.availableRandomFriends.Values);
+        FriendInfo friendInfo = friends[index];
         this.availableRandomFriends.Remove(friendInfo.uid);
         return friendInfo;
     }
@@ -125,10 +125,10 @@ public class AskMassGiftPopup : IngamePopup
         {
             while (enumerator.MoveNext())
             {
-                FriendInfo current = enumerator.Current;
-                if (current.online)
+                FriendInfo friend = enumerator.Current;
+                if (friend.online)
                 {
-                    this.availableRandomFriends[current.uid] = current;
+                    this.availableRandomFriends[friend.uid] = friend;
                 }
             }
         }
@@ -136,11 +136,11 @@ public class AskMassGiftPopup : IngamePopup
         // and then all of them: 4 online of 10 puts all 10 in the pool.
         if (this.availableRandomFriends.Count < 6 && this.availableRandomFriends.Count < Friends.GetFriends().Count)
         {
-            foreach (FriendInfo current2 in from friendInfo in Friends.GetFriends()
+            foreach (FriendInfo offlineFriend in from friendInfo in Friends.GetFriends()
                                             where !friendInfo.online
                                             select friendInfo)
             {
-                this.availableRandomFriends[current2.uid] = current2;
+                this.availableRandomFriends[offlineFriend.uid] = offlineFriend;
             }
         }
         // With no friends at all, an invite popup opens instead and this popup closes.
@@ -193,7 +193,7 @@ public class AskMassGiftPopup : IngamePopup
         return GuiSettings.GetFriendPickPrefab();
     }
 
-    private void AddFriendButton(int x)
+    private void AddFriendButton(int slot)
     {
         if (this.GetFriendPickPrefab() == null)
         {
@@ -203,30 +203,30 @@ public class AskMassGiftPopup : IngamePopup
         FriendInfo randomFriend = this.GetRandomFriend();
         if (randomFriend != null)
         {
-            FriendButton component = NGUITools.AddChild(this.existingFriendsPanel, this.GetFriendPickPrefab()).GetComponent<FriendButton>();
-            this.SetPosition(component, x);
-            component.CheckboxCallback(new Action<FriendInfo, bool>(this.CheckboxCallback));
-            component.SetFriendInfo(randomFriend, MonsterKind.None, 100, 100);
+            FriendButton friendButton = NGUITools.AddChild(this.existingFriendsPanel, this.GetFriendPickPrefab()).GetComponent<FriendButton>();
+            this.SetPosition(friendButton, slot);
+            friendButton.CheckboxCallback(new Action<FriendInfo, bool>(this.CheckboxCallback));
+            friendButton.SetFriendInfo(randomFriend, MonsterKind.None, 100, 100);
             // New buttons start checked, so sending without changes asks every friend shown.
-            this.CheckboxCallback(component.friendInfo, true);
-            component.CheckboxCheck(this.checkedFriends);
-            this.friendButtonsList.Add(component);
+            this.CheckboxCallback(friendButton.friendInfo, true);
+            friendButton.CheckboxCheck(this.checkedFriends);
+            this.friendButtonsList.Add(friendButton);
             return;
         }
-        Debug.LogError("Trying to add null friend to position: " + x);
+        Debug.LogError("Trying to add null friend to position: " + slot);
     }
 
-    private void SetPosition(FriendButton friend, int x)
+    private void SetPosition(FriendButton friend, int slot)
     {
         // Two rows of maxItemCount / 2. For 6 items, slot 4 sits at (0, -100) with the default
         // spacing. A value of 0 falls back to 3 per row.
-        int num = this.maxItemCount / 2;
-        if (num == 0)
+        int perRow = this.maxItemCount / 2;
+        if (perRow == 0)
         {
-            num = 3;
+            perRow = 3;
         }
-        friend.transform.localPosition = new Vector3((float)(this.paddingX + x % num * this.spacing), (float)(this.paddingY - x / num * this.spacingY), -1f);
-        friend.slotNumber = x;
+        friend.transform.localPosition = new Vector3(this.paddingX + slot % perRow * this.spacing, this.paddingY - slot / perRow * this.spacingY, -1f);
+        friend.slotNumber = slot;
     }
 
     public void SetFriends()

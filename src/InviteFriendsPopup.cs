@@ -82,25 +82,25 @@ public class InviteFriendsPopup : IngamePopup
 		}
 	}
 	
-	private void AddFriendButton(int x, FriendInfo friendInfo)
+	private void AddFriendButton(int slot, FriendInfo friendInfo)
 	{
-		FriendButton slotGob = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
-		SetPosition(slotGob, x);
-		slotGob.CheckboxCallback(CheckboxCallback);
-		slotGob.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
-		CheckboxCallback(slotGob.friendInfo, true);
+		FriendButton friendButton = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
+		SetPosition(friendButton, slot);
+		friendButton.CheckboxCallback(CheckboxCallback);
+		friendButton.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
+		CheckboxCallback(friendButton.friendInfo, true);
 		
-		slotGob.CheckboxCheck(checkedFriends);
+		friendButton.CheckboxCheck(checkedFriends);
 		
-		UIDragScrollView dragScrollView = slotGob.gameObject.AddComponent<UIDragScrollView>();
+		UIDragScrollView dragScrollView = friendButton.gameObject.AddComponent<UIDragScrollView>();
 		dragScrollView.scrollView = scrollView;
 	
-		friendButtonsList.Add(slotGob);
+		friendButtonsList.Add(friendButton);
 	}
 	
-	private void SetPosition(FriendButton friend, int x)
+	private void SetPosition(FriendButton friend, int slot)
 	{
-		friend.transform.localPosition = new Vector3(paddingX + (x % 3) * (spacing), paddingY - (x / 3) * spacingY, -1);
-		friend.slotNumber = x;
+		friend.transform.localPosition = new Vector3(paddingX + (slot % 3) * (spacing), paddingY - (slot / 3) * spacingY, -1);
+		friend.slotNumber = slot;
 	}
 }
