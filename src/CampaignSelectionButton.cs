@@ -33,13 +33,13 @@ public class CampaignSelectionButton : MonoBehaviour
         {
             this.stars.text = this.campaign + ": " + ProgressLogic.GetStarsInCampaign(this.campaign) + "/" + ProgressLogic.GetMaxStarsInCampaign(this.campaign) + " [star]";
         }
-        UIButton uIButton = base.GetComponent<UIButton>();
-        if (uIButton != null)
+        UIButton button = base.GetComponent<UIButton>();
+        if (button != null)
         {
             // Clearing first leaves exactly one StartCampaign handler however often the tile is
             // enabled.
-            uIButton.onClick.Clear();
-            EventDelegate.Set(uIButton.onClick, new EventDelegate.Callback(this.StartCampaign));
+            button.onClick.Clear();
+            EventDelegate.Set(button.onClick, new EventDelegate.Callback(this.StartCampaign));
         }
     }
 
@@ -73,9 +73,9 @@ public class CampaignSelectionButton : MonoBehaviour
 
     public void Disable()
     {
-        foreach (UIButtonScale current in base.transform.GetComponents<UIButtonScale>())
+        foreach (UIButtonScale buttonScale in base.transform.GetComponents<UIButtonScale>())
         {
-            current.enabled = false;
+            buttonScale.enabled = false;
         }
         UIUtils.SetEnabled(base.transform, false);
     }

@@ -26,11 +26,11 @@ public class CampaignSelectionScreen : IngamePopup
 
         if (PopupExists())
         {
-            var find = PrefabLibrary.GetPreloadedPopup(typeof (CampaignSelectionScreen)) as CampaignSelectionScreen;
+            var popup = PrefabLibrary.GetPreloadedPopup(typeof (CampaignSelectionScreen)) as CampaignSelectionScreen;
 
-            find.StartAnimation();
+            popup.StartAnimation();
             // A null action makes StartCampaign fall back to ProgressLogic.StartCampaign.
-            find.setCampaignAction = setCampaignAction;
+            popup.setCampaignAction = setCampaignAction;
 
             VascoHelper.Check();
             return;
