@@ -5,16 +5,16 @@ public class LanguageButton : MonoBehaviour {
     public UISprite flag;
     public UILabel label;
     public GameObject selectedObject;
-    private Language langauge;
+    private Language language;
 	private Action onChange;
 	
-	internal void SetButtonLanguage(Language newLangauge, Action onChangeLangauge) {
-		onChange = onChangeLangauge;
-		langauge = newLangauge;
+	internal void SetButtonLanguage(Language newLanguage, Action onChangeLanguage) {
+		onChange = onChangeLanguage;
+		language = newLanguage;
         // The atlas needs a flag sprite named after each Language value, since the sprite name and
         // the label use the same text.
-        flag.spriteName = langauge.ToString();
-        label.text = langauge.ToString();
+        flag.spriteName = language.ToString();
+        label.text = language.ToString();
         UpdateButton();
     }
     
@@ -23,7 +23,7 @@ public class LanguageButton : MonoBehaviour {
     /// buttons.
     /// </summary>
     public void SetLanguage() {
-		LanguageUtils.ChangeLanguage(langauge.ToString());
+		LanguageUtils.ChangeLanguage(language.ToString());
 		
         UpdateButton();
         
@@ -33,7 +33,7 @@ public class LanguageButton : MonoBehaviour {
     }
     
     internal void UpdateButton() {
-		if(LanguageConfig.CurrentLanguage == langauge) {
+		if(LanguageConfig.CurrentLanguage == language) {
 			NGUITools.SetActive(selectedObject, true);
 		} else {
 			NGUITools.SetActive(selectedObject, false);
