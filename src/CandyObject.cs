@@ -28,7 +28,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
     private bool checkBurnScheduled;
     internal bool killed;
     private float velocity;
-    private int lastvecolityFrame;
+    private int lastVelocityFrame;
     private UnityEngine.Vector3 lastDirection;
     private bool killEffectPlayed;
     private bool animated;
@@ -159,23 +159,23 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
     /// </summary>
     private System.Collections.IEnumerator AnimateCoroutine() {
         while (true) {
-            UnityEngine.Vector3 newScale = (this.initialScale*1.2f);
-            UnityEngine.Vector3 newScale2 = (this.initialScale/1.2f);
+            UnityEngine.Vector3 largeScale = (this.initialScale*1.2f);
+            UnityEngine.Vector3 smallScale = (this.initialScale/1.2f);
             {
                 Timer t = new Timer(0.8f);
                 while (!t.IsEnded()) {
-                    base.transform.localScale = UnityEngine.Vector3.Lerp(newScale2, newScale, t.GetCompletePercent());
-                    yield return (object) null;
+                    base.transform.localScale = UnityEngine.Vector3.Lerp(smallScale, largeScale, t.GetCompletePercent());
+                    yield return null;
                 }
             }
             {
                 Timer t = new Timer(0.8f);
                 while (!t.IsEnded()) {
-                    base.transform.localScale = UnityEngine.Vector3.Lerp(newScale, newScale2, t.GetCompletePercent());
-                    yield return (object) null;
+                    base.transform.localScale = UnityEngine.Vector3.Lerp(largeScale, smallScale, t.GetCompletePercent());
+                    yield return null;
                 }
             }
-            yield return (object) null;
+            yield return null;
         }
     }
     internal void StopAnimating() {
@@ -349,7 +349,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
         float targetPath = direction.magnitude;
         direction = direction.normalized;
         float path = 0;
-        if (this.lastvecolityFrame + 1 < UnityEngine.Time.frameCount) {
+        if (this.lastVelocityFrame + 1 < UnityEngine.Time.frameCount) {
             this.velocity = 0;
         }
         if (UnityEngine.Vector3.Distance(direction, this.lastDirection) > 0.2f) {
@@ -368,7 +368,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
             base.transform.localPosition += direction*currentPath;
             this.velocity += 40f*UnityEngine.Time.deltaTime;
             CheckCollision();
-            yield return (object) null;
+            yield return null;
         }
         // The cell is cleared when the piece is killed during the fall, and then there is no snap
         // and no callback.
@@ -393,11 +393,11 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
                 }
                 base.transform.localPosition += direction*currentPath;
                 this.velocity += 40f*UnityEngine.Time.deltaTime;
-                yield return (object) null;
+                yield return null;
             }
         }
         // Lets a Drop that starts on the next frame keep this speed.
-        this.lastvecolityFrame = UnityEngine.Time.frameCount;
+        this.lastVelocityFrame = UnityEngine.Time.frameCount;
         if (this.Cell == null) {
             yield break;
         }
@@ -423,13 +423,13 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
                 break;
             }
             base.transform.localPosition += direction*currentPath;
-            yield return (object) null;
+            yield return null;
         }
         if (this.Cell == null) {
             yield break;
         }
         base.transform.localPosition = GetLocalPosition();
-        this.lastvecolityFrame = UnityEngine.Time.frameCount;
+        this.lastVelocityFrame = UnityEngine.Time.frameCount;
         if (this.Cell == null) {
             yield break;
         }
@@ -489,8 +489,7 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
         if (this.cage && IsFallingToJelly(cell)) {
             return false;
         }
-        Cell target = cell;
-        if (target == null || target.candy != null || !target.CanMove()) {
+        if (cell == null || cell.candy != null || !cell.CanMove()) {
             return false;
         }
         return true;
@@ -532,12 +531,12 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
     protected virtual void OnCandyKilled(bool direct) {
         for (int i = 0; i < this.width; i++) {
             for (int j = 0; j < this.height; j++) {
-                Cell cell2 = The.gameLogic.GetCell((this.Cell.column + i), (this.Cell.row + j));
+                Cell covered = The.gameLogic.GetCell((this.Cell.column + i), (this.Cell.row + j));
                 if (CanClearContent()) {
-                    cell2.ClearContent();
+                    covered.ClearContent();
                 }
                 if (direct) {
-                    The.gameLogic.OnNeighbourKilled4(cell2.column, cell2.row);
+                    The.gameLogic.OnNeighbourKilled4(covered.column, covered.row);
                 }
             }
         }
@@ -890,9 +889,9 @@ public abstract class CandyObject : UnityEngine.MonoBehaviour {
     }
     bool CheckFallDiagonal(int dx, int dy) {
         if (CanFallDiagonal(dx, dy)) {
-            Cell cell2 = The.gameLogic.GetCell(this.Cell.column, (this.Cell.row + dy));
+            Cell below = The.gameLogic.GetCell(this.Cell.column, (this.Cell.row + dy));
             // Waits while the piece directly below is locked or not settling.
-            if (cell2 != null && cell2.candy != null && !cell2.candy.IsUnlockedAndReadyOnProgress()) {
+            if (below != null && below.candy != null && !below.candy.IsUnlockedAndReadyOnProgress()) {
                 return false;
             }
             Cell dest = The.gameLogic.GetCell((this.Cell.column + dx), (this.Cell.row + dy));
