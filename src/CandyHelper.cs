@@ -42,8 +42,8 @@ internal class CandyHelper
 		{
 			return false;
 		}
-		// Colour 0 in the item matches any start colour; the kind must still match.
-		if (item.Color != 0)
+		// A Random colour in the item matches any start colour; the kind must still match.
+		if (item.Color != ColorKind.Random)
 		{
 			return startColor == item.Color;
 		}

@@ -153,9 +153,9 @@ public class Cell
 	/// X is shifted by the column offset, Y runs downwards scaled by height, and Z grows 0.01 per
 	/// row for depth. E.g. column 2, row 3 with zero shifts and height 1 gives (2, -3, 0.03).
 	/// </summary>
-	public static Vector3 GetTargetPosition(float columnn, float row)
+	public static Vector3 GetTargetPosition(float column, float row)
 	{
-		return new Vector3(columnn + The.gameLogic.addShiftColumns, (0f - (row + The.gameLogic.addShiftRows)) * height, row * 0.01f);
+		return new Vector3(column + The.gameLogic.addShiftColumns, (0f - (row + The.gameLogic.addShiftRows)) * height, row * 0.01f);
 	}
 
 	public void FillCandy(int? offset, ItemKind kind, ColorKind? color, bool silent, CellConfig initialConfig = null)
@@ -380,10 +380,9 @@ public class Cell
 		{
 			color = The.gameLogic.GetRandomColor();
 		}
-		GameObject normalCandy = GamePrefabs.instance.GetPrefab(ItemKind.Normal, color.Value);
-		GameObject obj = The.gameLogic.AddChild(normalCandy, newPosition.HasValue ? newPosition.Value : localPosition);
-		NormalCandy normalCandy2 = obj.AddComponent<NormalCandy>();
-		normalCandy2.ManualStart(this, color.Value);
+		GameObject prefab = GamePrefabs.instance.GetPrefab(ItemKind.Normal, color.Value);
+		GameObject obj = The.gameLogic.AddChild(prefab, newPosition.HasValue ? newPosition.Value : localPosition);
+		obj.AddComponent<NormalCandy>().ManualStart(this, color.Value);
 	}
 
 	/// <summary>
@@ -400,8 +399,8 @@ public class Cell
 
 	public bool ClearContent()
 	{
-		// A content kind of 0 counts as nothing to clear. Returns whether anything was cleared.
-		if (content != null && content.GetCellKind() != 0)
+		// A content kind of None counts as nothing to clear. Returns whether anything was cleared.
+		if (content != null && content.GetCellKind() != CellKind.None)
 		{
 			content.ClearContent();
 			return true;
@@ -485,7 +484,7 @@ public class Cell
 			candy.BurnCoroutine(true, BurnKind.Direct, 1, 1);
 			result = true;
 		}
-		if (content != null && content.GetCellKind() != 0)
+		if (content != null && content.GetCellKind() != CellKind.None)
 		{
 			content.Kill();
 			result = true;
