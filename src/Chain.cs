@@ -56,8 +56,7 @@ public static class Chain
 		{
 			for (int j = 0; j < candy.height; j++)
 			{
-				GameLogic.XY[] neighbours = GameLogic.Neighbours4;
-				foreach (GameLogic.XY xy in neighbours)
+				foreach (GameLogic.XY xy in GameLogic.Neighbours4)
 				{
 					Cell cell = The.gameLogic.GetCell(candy.Cell.column + i, candy.Cell.row + j);
 					CandyObject neighbour = cell.GetNeighbour(xy.x, xy.y);
@@ -127,9 +126,9 @@ public static class Chain
 			item.Selected = false;
 		}
 		selected = new List<CandyObject>(chain);
-		foreach (CandyObject item2 in selected)
+		foreach (CandyObject item in selected)
 		{
-			item2.Selected = true;
+			item.Selected = true;
 		}
 	}
 }
