@@ -8,9 +8,9 @@ abstract class AbstractCremeCandy : CandyObject
     /// The kind is stored before the base setup runs, so GetKind already returns it if that setup
     /// asks for it.
     /// </summary>
-    public void ManualStart(Cell cell, ItemKind kind1)
+    public void ManualStart(Cell cell, ItemKind kind)
     {
-        kind = kind1;
+        this.kind = kind;
         ManualStart(cell);
     }
 
@@ -73,8 +73,7 @@ abstract class AbstractCremeCandy : CandyObject
             case ItemKind.Toy:
                 return 1000;
             default:
-                ItemKind kind = GetKind();
-                return ScoresSetup.GetScore(kind, BurnKind.Direct, 1, 1, 0) + base.GetNeighbourEstimatedScore();
+                return ScoresSetup.GetScore(GetKind(), BurnKind.Direct, 1, 1, 0) + base.GetNeighbourEstimatedScore();
         }
     }
 

@@ -3,9 +3,9 @@
 /// </summary>
 class Creme2Candy : AbstractCremeCandy {
     private ItemKind transformToKind;
-    public void ManualStart(Cell cell, ItemKind kind1, ItemKind transformToKind1) {
-        this.transformToKind = transformToKind1;
-        ManualStart(cell, kind1);
+    public void ManualStart(Cell cell, ItemKind kind, ItemKind transformToKind) {
+        this.transformToKind = transformToKind;
+        ManualStart(cell, kind);
     }
     protected override void OnKill() {
         // Taken before Kill, because an unlocked kill clears this.Cell.
