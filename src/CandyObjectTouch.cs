@@ -4,7 +4,7 @@ public class CandyObjectTouch : MonoBehaviour
 {
 	internal CandyObject candy;
 
-	private bool choosen;
+	private bool chosen;
 
 	private bool selected;
 

@@ -4,7 +4,7 @@ public class CellContentTouch : MonoBehaviour
 {
 	private CellContent cellContent;
 
-	private bool choosen;
+	private bool chosen;
 
 	private bool selected;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Laser : ColorCandy
 {
-	private bool activatedSpring;
+	private bool activated;
 
 	private ItemKind kind;
 
@@ -20,11 +20,11 @@ public class Laser : ColorCandy
 	protected override System.Collections.IEnumerator ActivateCoroutine(bool scores, BurnKind burnKind, int pathLength, int index, int x2count)
 	{
 		// The flag returns early on any later activation, so the sweep runs once per laser.
-		if (activatedSpring)
+		if (activated)
 		{
 			yield break;
 		}
-		activatedSpring = true;
+		activated = true;
 		int x = Cell.column;
 		int y = Cell.row;
 		int dx = 0;
