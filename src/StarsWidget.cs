@@ -33,16 +33,16 @@ public class StarsWidget : MonoBehaviour
     /// A score of 0 means "show the saved best". Earned stars come from the best score, while the
     /// animation count comes from the given score.
     /// </summary>
-    public void SetLevelConfig(LevelConfig newcurrentLevel, int newCurrentScore = 0, bool animation = false)
+    public void SetLevelConfig(LevelConfig newCurrentLevel, int newCurrentScore = 0, bool animation = false)
     {
-        this.currentLevel = newcurrentLevel;
+        this.currentLevel = newCurrentLevel;
         this.currentScore = newCurrentScore;
         int levelScores = ProgressLogic.GetLevelScores(this.currentLevel.Campaign, this.currentLevel.Index);
         if (this.currentScore == 0)
         {
             this.currentScore = levelScores;
         }
-        int stars = ProgressLogic.GetStars(this.currentLevel, this.currentScore);
+        int starCount = ProgressLogic.GetStars(this.currentLevel, this.currentScore);
         this.gotMaxStars = ProgressLogic.GetStars(this.currentLevel, levelScores);
         this.SetCurrentTarget();
         this.SetBestScore(levelScores);
@@ -54,7 +54,7 @@ public class StarsWidget : MonoBehaviour
             this.SetCurrentScore(0, false);
             this.SetStarsPassive();
             // Only the new count is stored. maxStarCount is just logged.
-            this.SetStars(stars, this.gotMaxStars);
+            this.SetStars(starCount, this.gotMaxStars);
             return;
         }
         this.SetCurrentScore(this.currentScore, false);
@@ -101,7 +101,7 @@ public class StarsWidget : MonoBehaviour
         if (timeScore)
         {
             // Minutes and seconds from a whole number of seconds: 125 gives "2:05".
-            text = string.Format("{0:0}:{1:00}", Mathf.Floor((float)(score / 60)), score % 60);
+            text = string.Format("{0:0}:{1:00}", Mathf.Floor(score / 60), score % 60);
         }
         else
         {
@@ -161,17 +161,17 @@ public class StarsWidget : MonoBehaviour
         UIAtlas atlas = this.star1.atlas;
         if (this.medals)
         {
-            // The unearned and earned tints both use alpha 0.4, the value of StarAnimTime.
-            Color spriteColor = new Color(0f, 0f, 0f, StarAnimTime);
-            Color spriteColor2 = new Color(1f, 1f, 1f, StarAnimTime);
-            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? spriteColor : spriteColor2, "medal-bronze");
-            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? spriteColor : spriteColor2, "medal-silver");
-            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? spriteColor : spriteColor2, "medal-gold");
+            // The unearned and earned tints both use alpha 0.4.
+            Color unearnedColor = new Color(0f, 0f, 0f, 0.4f);
+            Color earnedColor = new Color(1f, 1f, 1f, 0.4f);
+            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? unearnedColor : earnedColor, "medal-bronze");
+            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? unearnedColor : earnedColor, "medal-silver");
+            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? unearnedColor : earnedColor, "medal-gold");
         }
         else
         {
-            Color spriteColor3 = new Color(0f, 0f, 0f, StarAnimTime);
-            Color spriteColor4 = new Color(1f, 1f, 1f, StarAnimTime);
+            Color unearnedColor = new Color(0f, 0f, 0f, 0.4f);
+            Color earnedColor = new Color(1f, 1f, 1f, 0.4f);
             // The sprite variant is used only when the atlas holds both sprites; otherwise stars
             // are tinted.
             if (atlas.GetSprite("star__disabled") != null && atlas.GetSprite("star__pressed") != null)
@@ -182,9 +182,9 @@ public class StarsWidget : MonoBehaviour
             }
             else
             {
-                StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? spriteColor3 : spriteColor4, "star");
-                StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? spriteColor3 : spriteColor4, "star");
-                StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? spriteColor3 : spriteColor4, "star");
+                StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? unearnedColor : earnedColor, "star");
+                StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? unearnedColor : earnedColor, "star");
+                StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? unearnedColor : earnedColor, "star");
             }
         }
     }
@@ -196,14 +196,14 @@ public class StarsWidget : MonoBehaviour
         {
             return;
         }
-        Color spriteColor = new Color(0f, 0f, 0f, StarAnimTime);
+        Color unearnedColor = new Color(0f, 0f, 0f, 0.4f);
         Color white = Color.white;
         UIAtlas atlas = this.star1.atlas;
         if (this.medals)
         {
-            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? spriteColor : white, "medal-bronze");
-            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? spriteColor : white, "medal-silver");
-            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? spriteColor : white, "medal-gold");
+            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? unearnedColor : white, "medal-bronze");
+            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? unearnedColor : white, "medal-silver");
+            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? unearnedColor : white, "medal-gold");
         }
         else if (atlas.GetSprite("star__disabled") != null)
         {
@@ -213,16 +213,16 @@ public class StarsWidget : MonoBehaviour
         }
         else
         {
-            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? spriteColor : white, "star");
-            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? spriteColor : white, "star");
-            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? spriteColor : white, "star");
+            StarsWidget.SetSpriteColor(this.star1, (!this.GotStar(1)) ? unearnedColor : white, "star");
+            StarsWidget.SetSpriteColor(this.star2, (!this.GotStar(2)) ? unearnedColor : white, "star");
+            StarsWidget.SetSpriteColor(this.star3, (!this.GotStar(3)) ? unearnedColor : white, "star");
         }
     }
 
-    private static void SetSpriteColor(UISprite star1, Color spriteColor, string spriteName)
+    private static void SetSpriteColor(UISprite star, Color spriteColor, string spriteName)
     {
-        star1.spriteName = spriteName;
-        star1.color = spriteColor;
+        star.spriteName = spriteName;
+        star.color = spriteColor;
     }
 
     private void SetCurrentTarget()
@@ -285,21 +285,11 @@ public class StarsWidget : MonoBehaviour
         // built once and then reused.
         if (this.stars.Count == 0)
         {
-            List<GameObject> list = new List<GameObject>();
-            list.Add(null);
-            list.Add(this.star1.gameObject);
-            list.Add(this.star2.gameObject);
-            list.Add(this.star3.gameObject);
-            this.stars = list;
+            this.stars = new List<GameObject> { null, this.star1.gameObject, this.star2.gameObject, this.star3.gameObject };
         }
         if (this.starPos.Count == 0)
         {
-            List<Vector3> list2 = new List<Vector3>();
-            list2.Add(Vector3.zero);
-            list2.Add(this.star1.transform.localPosition);
-            list2.Add(this.star2.transform.localPosition);
-            list2.Add(this.star3.transform.localPosition);
-            this.starPos = list2;
+            this.starPos = new List<Vector3> { Vector3.zero, this.star1.transform.localPosition, this.star2.transform.localPosition, this.star3.transform.localPosition };
         }
     }
 
@@ -332,24 +322,24 @@ public class StarsWidget : MonoBehaviour
         // Index 0 is the placeholder, so it is skipped.
         if (currentStar > 0)
         {
-            UISprite component = this.stars[currentStar].GetComponent<UISprite>();
-            this.SetStarActiveAfterAnimation(component, currentStar);
-            GuiSettings.SpawnStarParticles(component.gameObject);
-            UIUtils.AnimateGhost(component.gameObject, 2f, 0.5f, null, null);
+            UISprite starSprite = this.stars[currentStar].GetComponent<UISprite>();
+            this.SetStarActiveAfterAnimation(starSprite, currentStar);
+            GuiSettings.SpawnStarParticles(starSprite.gameObject);
+            UIUtils.AnimateGhost(starSprite.gameObject, 2f, 0.5f, null, null);
         }
     }
 
-    private void AnimateStar(int starNumb)
+    private void AnimateStar(int starNumber)
     {
-        GameObject starObject = this.stars[starNumb];
+        GameObject starObject = this.stars[starNumber];
         // Each star's animation starts the next one when it ends. With a count of 2, stars 1 and 2
         // play and star 3 stays dimmed.
         UIUtils.AnimateGhostBack(starObject, SizeTween, PosTween, StarAnimTime, delegate
         {
-            this.AnimateStarOnPlace(starNumb);
-            if (starNumb < this.newAnimatedStarsCount)
+            this.AnimateStarOnPlace(starNumber);
+            if (starNumber < this.newAnimatedStarsCount)
             {
-                this.AnimateStar(starNumb + 1);
+                this.AnimateStar(starNumber + 1);
             }
         });
     }
