@@ -37,17 +37,17 @@ public class ScorePanel : MonoBehaviour {
 			// The 3-star threshold is a float, so this is float division: 1500 of 3000 gives 0.5,
 			// or 0.25 with steeperCurve, and FinishKoef then scales it. A threshold of 0 gives
 			// infinity or NaN.
-			float enemyPerc = levelScores / neededScoreFor3Stars;
+			float fillFraction = levelScores / neededScoreFor3Stars;
 			if (steeperCurve) {
-				enemyPerc *= enemyPerc;
+				fillFraction *= fillFraction;
 			}
-			enemyPerc *= FinishKoef;
+			fillFraction *= FinishKoef;
 			
 			float star1Perc = neededScoreFor1Star / neededScoreFor3Stars;
 			float star2Perc = neededScoreFor2Stars / neededScoreFor3Stars;
 			float star3Perc = neededScoreFor3Stars / neededScoreFor3Stars;
 			
-			TweenSliderValue tween = TweenSliderValue.Begin (progressBarReal.gameObject, 0.3f, enemyPerc);
+			TweenSliderValue tween = TweenSliderValue.Begin (progressBarReal.gameObject, 0.3f, fillFraction);
 			tween.method = UITweener.Method.EaseOut;
 			
 			// Markers go through the same squaring and FinishKoef, so each one lines up with the
@@ -58,19 +58,19 @@ public class ScorePanel : MonoBehaviour {
 			SetStarPosition(star3, star3Perc);
 		}
 		if (progressBar != null){
-			float enemyPerc = levelScores / neededScoreFor3Stars;
+			float fillFraction = levelScores / neededScoreFor3Stars;
 			if (steeperCurve) {
-				enemyPerc *= enemyPerc;
+				fillFraction *= fillFraction;
 			}
 			
 			float star1Perc = neededScoreFor1Star / neededScoreFor3Stars;
 			float star2Perc = neededScoreFor2Stars / neededScoreFor3Stars;
 			float star3Perc = neededScoreFor3Stars / neededScoreFor3Stars;
-			enemyPerc *= FinishKoef;
+			fillFraction *= FinishKoef;
 			
 			// The fill is capped at MaxWidth and then offset by StartWidth. With MaxWidth 450,
 			// progress 0.5 gives 225 + StartWidth, and progress 1.4 still gives 450 + StartWidth.
-			int width = (int)Mathf.Min (MaxWidth, (MaxWidth*enemyPerc)) + StartWidth;
+			int width = (int)Mathf.Min (MaxWidth, (MaxWidth*fillFraction)) + StartWidth;
 			TweenWidth tween = TweenWidth.Begin (progressBar , 0.3f, width);
 			tween.method = UITweener.Method.EaseOut;
 			SetStarPosition(star1, star1Perc);
@@ -79,14 +79,14 @@ public class ScorePanel : MonoBehaviour {
 		}
 		
 		if (progressBarFilled != null) {
-			float enemyPerc = levelScores / neededScoreFor3Stars;
+			float fillFraction = levelScores / neededScoreFor3Stars;
 			if (steeperCurve) {
-				enemyPerc *= enemyPerc;
+				fillFraction *= fillFraction;
 			}
-			enemyPerc *= FinishKoef;
+			fillFraction *= FinishKoef;
 			// Mathf.Lerp clamps its factor, so the fill stays between 0 and 1 even past the 3-star
 			// score.
-			progressBarFilled.fillAmount = Mathf.Lerp(0,1,enemyPerc);
+			progressBarFilled.fillAmount = Mathf.Lerp(0,1,fillFraction);
 		}
 	}
 	
@@ -106,14 +106,14 @@ public class ScorePanel : MonoBehaviour {
 	/// reached. With animation, a star's effect and text play once per level, tracked in
 	/// ProgressLogic.gotStarN; later calls leave that star as it is.
 	/// </summary>
-	public static void SetStarsActive(LevelConfig currentLevel, int levelScores, UISprite star1, UISprite star2, UISprite star3, string activeSpriteName="star-active", string passivSpriteName="star-passive", bool animation=true,
-	                                  List<UISprite> additionalStar1=null, List<UISprite> additionalStar2=null, List<UISprite> additionalStar3=null, string additionalActiveSpriteName="topStarActive", string additionalPassivSpriteName="star-passive") {
+	public static void SetStarsActive(LevelConfig currentLevel, int levelScores, UISprite star1, UISprite star2, UISprite star3, string activeSpriteName="star-active", string passiveSpriteName="star-passive", bool animation=true,
+	                                  List<UISprite> additionalStar1=null, List<UISprite> additionalStar2=null, List<UISprite> additionalStar3=null, string additionalActiveSpriteName="topStarActive", string additionalPassiveSpriteName="star-passive") {
 		bool useSprites = false;
 		Color activeColor = new Color(1, 1, 1, 1);
 		Color passiveColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		// Sprite swapping needs both sprite names in star1's atlas; otherwise the stars are tinted
 		// instead. star1 must be non-null.
-		if (!string.IsNullOrEmpty(activeSpriteName) && !string.IsNullOrEmpty(passivSpriteName) && star1.atlas != null && star1.atlas.GetSprite(activeSpriteName)!=null && star1.atlas.GetSprite(passivSpriteName) != null) {
+		if (!string.IsNullOrEmpty(activeSpriteName) && !string.IsNullOrEmpty(passiveSpriteName) && star1.atlas != null && star1.atlas.GetSprite(activeSpriteName)!=null && star1.atlas.GetSprite(passiveSpriteName) != null) {
 			useSprites = true;
 		}
 		
@@ -123,8 +123,8 @@ public class ScorePanel : MonoBehaviour {
 				if (!ProgressLogic.gotStar1.Contains(currentLevel)) {
 					SetSpriteColor(star1, activeColor, activeSpriteName, useSprites);
 					if (additionalStar1 != null) {
-						foreach (UISprite startSprite in additionalStar1) {
-							startSprite.spriteName = additionalActiveSpriteName;
+						foreach (UISprite starSprite in additionalStar1) {
+							starSprite.spriteName = additionalActiveSpriteName;
 						}
 					}
 					UIUtils.AnimateGhost(star1.gameObject, 2, 0.5f);
@@ -142,8 +142,8 @@ public class ScorePanel : MonoBehaviour {
 					if (!ProgressLogic.gotStar2.Contains(currentLevel)) {
 						SetSpriteColor(star2, activeColor, activeSpriteName, useSprites);
 						if (additionalStar2 != null) {
-							foreach (UISprite startSprite in additionalStar2) {
-								startSprite.spriteName = additionalActiveSpriteName;
+							foreach (UISprite starSprite in additionalStar2) {
+								starSprite.spriteName = additionalActiveSpriteName;
 							}
 						}
 						UIUtils.AnimateGhost(star2.gameObject, 2, 0.5f);
@@ -161,8 +161,8 @@ public class ScorePanel : MonoBehaviour {
 						if (!ProgressLogic.gotStar3.Contains(currentLevel)) {
 							SetSpriteColor(star3, activeColor, activeSpriteName, useSprites);
 							if (additionalStar3 != null) {
-								foreach (UISprite startSprite in additionalStar3) {
-									startSprite.spriteName = additionalActiveSpriteName;
+								foreach (UISprite starSprite in additionalStar3) {
+									starSprite.spriteName = additionalActiveSpriteName;
 								}
 							}
 							UIUtils.AnimateGhost(star3.gameObject, 2, 0.5f);
@@ -175,16 +175,16 @@ public class ScorePanel : MonoBehaviour {
 						SetSpriteColor(star3, activeColor, activeSpriteName, useSprites);
 					}
 				} else {
-					SetSpriteColor(star3, passiveColor, passivSpriteName, useSprites);
+					SetSpriteColor(star3, passiveColor, passiveSpriteName, useSprites);
 				}
 			} else {
-				SetSpriteColor(star2, passiveColor, passivSpriteName, useSprites);
-				SetSpriteColor(star3, passiveColor, passivSpriteName, useSprites);
+				SetSpriteColor(star2, passiveColor, passiveSpriteName, useSprites);
+				SetSpriteColor(star3, passiveColor, passiveSpriteName, useSprites);
 			}
 		} else {
-			SetSpriteColor(star1, passiveColor, passivSpriteName, useSprites);
-			SetSpriteColor(star2, passiveColor, passivSpriteName, useSprites);
-			SetSpriteColor(star3, passiveColor, passivSpriteName, useSprites);
+			SetSpriteColor(star1, passiveColor, passiveSpriteName, useSprites);
+			SetSpriteColor(star2, passiveColor, passiveSpriteName, useSprites);
+			SetSpriteColor(star3, passiveColor, passiveSpriteName, useSprites);
 		}
 	}
 
@@ -263,8 +263,7 @@ public class ScorePanel : MonoBehaviour {
 		return string.Format("{0:0}:{1:00}", Mathf.Floor(Mathf.Round(time)/60), (Mathf.Round(time) % 60));
 	}
 	
-	public void SyncTime(float time) {
-		float levelTime = time;
+	public void SyncTime(float levelTime) {
 		int neededScoreFor1Star = The.level.GetNeededScoreFor (1);
 		float neededScoreFor2Stars = The.level.GetNeededScoreFor (2);
 		float neededScoreFor3Stars = The.level.GetNeededScoreFor (3);
@@ -280,18 +279,18 @@ public class ScorePanel : MonoBehaviour {
 		if (progressBarReal != null){
 			progressBarReal.foregroundWidget.ResetAndUpdateAnchors ();
 			MaxWidth = progressBarReal.foregroundWidget.width - GlowWidth;
-			float enemyPerc = levelTime / maxLevelTime;
+			float fillFraction = levelTime / maxLevelTime;
 			if (steeperCurve) {
-				enemyPerc *= enemyPerc;
+				fillFraction *= fillFraction;
 			}
 			
 			float star1Perc = neededScoreFor1Star / maxLevelTime;
 			float star2Perc = neededScoreFor2Stars / maxLevelTime;
 			float star3Perc = neededScoreFor3Stars / maxLevelTime;
 
-			enemyPerc *= FinishKoef;
+			fillFraction *= FinishKoef;
 			
-			TweenSliderValue tween = TweenSliderValue.Begin (progressBarReal.gameObject, 0.3f, enemyPerc);
+			TweenSliderValue tween = TweenSliderValue.Begin (progressBarReal.gameObject, 0.3f, fillFraction);
 			tween.method = UITweener.Method.EaseOut;
 			
 			SetStarPosition(star1, star1Perc);
