@@ -330,9 +330,9 @@ public class WorldMapLogic : MonoBehaviour
 
         if (friendsPositions.ContainsKey(campaign) && friendsPositions[campaign].ContainsKey(thisFriendInfo.uid))
         {
-            int id = friendsPositions[campaign][thisFriendInfo.uid];
+            int levelIndex = friendsPositions[campaign][thisFriendInfo.uid];
 
-            return CampaignLevelIndex.ConstructValidLevelIndex(campaign, id);
+            return CampaignLevelIndex.ConstructValidLevelIndex(campaign, levelIndex);
         }
 
         return null;
@@ -352,10 +352,10 @@ public class WorldMapLogic : MonoBehaviour
             CampaignInfo campaignInfo = campaignLevels.Value;
             if ((campaignInfo.levelScores != null) && (campaignInfo.levelScores.Count > 0))
             {
-                foreach (var cl in campaignInfo.levelScores)
+                foreach (var levelScore in campaignInfo.levelScores)
                 {
-                    int level = cl.Value;
-                    if (level > 0 && (maxCampaign != campaign))
+                    int score = levelScore.Value;
+                    if (score > 0 && (maxCampaign != campaign))
                     {
                         maxCampaign = (Campaign)Math.Max((int)campaign, (int)maxCampaign);
                     }
@@ -558,9 +558,9 @@ public class WorldMapLogic : MonoBehaviour
 
     public static void CompleteAllLevels()
     {
-        foreach (KeyValuePair<Campaign, CampaignConfig> campaigns in CampaignSetup.Campaigns)
+        foreach (KeyValuePair<Campaign, CampaignConfig> campaign in CampaignSetup.Campaigns)
         {
-            foreach (LevelConfig level in campaigns.Value.Levels)
+            foreach (LevelConfig level in campaign.Value.Levels)
             {
                 // Random.Range with ints excludes the upper bound, so scores fall in 14723..24722.
                 int score = 14723 + Random.Range(0, 10000);

@@ -49,11 +49,10 @@ public class WorldMapSimpleScript : MonoBehaviour
     /// Returns the last zero-based page index, not a page count. Example: 45 levels with perPage 20
     /// gives 44 / 20 = 2, so pages 0..2. 40 levels gives 1.
     /// </summary>
-    int MaxPages(Campaign nextCampaign)
+    int MaxPages(Campaign campaign)
     {
-        int max = CampaignConfig.GetCampaign(nextCampaign).LevelCount;
-		int res = (max - 1) / perPage;
-        return res;
+        int levelCount = CampaignConfig.GetCampaign(campaign).LevelCount;
+		return (levelCount - 1) / perPage;
     }
 
     void NextPage()
@@ -67,10 +66,10 @@ public class WorldMapSimpleScript : MonoBehaviour
         // stays on the last page.
         if (newPage > maxPages)
         {
-			Campaign tmpCampaign = nextCampaign.GetNextCampaign();
-            if (tmpCampaign != Campaign.None)
+			Campaign adjacentCampaign = nextCampaign.GetNextCampaign();
+            if (adjacentCampaign != Campaign.None)
             {
-                nextCampaign = tmpCampaign;
+                nextCampaign = adjacentCampaign;
                 newPage = 0;
             }
             else
@@ -94,10 +93,10 @@ public class WorldMapSimpleScript : MonoBehaviour
         // campaign it stays on page 0.
         if (newPage < 0)
         {
-			Campaign tmpCampaign = nextCampaign.GetPrevCampaign();
-            if (tmpCampaign != Campaign.None)
+			Campaign adjacentCampaign = nextCampaign.GetPrevCampaign();
+            if (adjacentCampaign != Campaign.None)
             {
-                nextCampaign = tmpCampaign;
+                nextCampaign = adjacentCampaign;
                 newPage = MaxPages(nextCampaign);
             }
             else
