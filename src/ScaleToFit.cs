@@ -74,18 +74,18 @@ public class ScaleToFit : ScreenSizeListener
 				verticalStretchFactor = 1.0f;
 			}
 			
-			float upscaleFactor = horizontalStretchFactor;
-			float downSizeFactor = verticalStretchFactor;
+			float horizontalScale = horizontalStretchFactor;
+			float verticalScale = verticalStretchFactor;
 			if (horizontalStretchFactor < verticalStretchFactor) 
 			{
-				downSizeFactor = horizontalStretchFactor;
+				verticalScale = horizontalStretchFactor;
 			} 
 			if (horizontalStretchFactor > verticalStretchFactor) 
 			{
-				upscaleFactor = verticalStretchFactor;
+				horizontalScale = verticalStretchFactor;
 			}
 			
-			resizedTransform.localScale = new Vector3(upscaleFactor, downSizeFactor, 1);
+			resizedTransform.localScale = new Vector3(horizontalScale, verticalScale, 1);
 		}
 	}
 	
@@ -119,11 +119,11 @@ public class ScaleToFit : ScreenSizeListener
 			float aspectRatioY = 1;
 			if (width > height)
 			{
-				aspectRatioY = (((float) height)/((float)width));
+				aspectRatioY = (((float) height)/width);
 			}
 			else
 			{
-				aspectRatioX = (((float) width)/((float)height));
+				aspectRatioX = (((float) width)/height);
 			}
 
 			float worldScreenHeight = Camera.main.orthographicSize * 2.0f;
@@ -163,79 +163,73 @@ public class ScaleToFit : ScreenSizeListener
 				uiRoot = NGUITools.FindInParents<UIRoot>(transform);
 			}
 			
-			float diff = 1f;
+			float uiScale = 1f;
 			
 			switch (uiRoot.scalingStyle) 
 			{
 			case UIRoot.Scaling.Flexible:
 				{
-					float height = uiRoot.minimumHeight;
-					float height2 = uiRoot.maximumHeight;
+					float minimumHeight = uiRoot.minimumHeight;
+					float maximumHeight = uiRoot.maximumHeight;
 					
-					float scaleMinimum = Math.Min(Screen.height / height, Screen.height / height2);
-					
-					diff = scaleMinimum;
+					uiScale = Math.Min(Screen.height / minimumHeight, Screen.height / maximumHeight);
 					
 					break;
 				}
 			case UIRoot.Scaling.Constrained:
 				{
-					float width3 = uiRoot.manualWidth;
-					float height3 = uiRoot.manualHeight;
+					float manualWidth = uiRoot.manualWidth;
+					float manualHeight = uiRoot.manualHeight;
 					
-					float scaleConstrained = Math.Min(Screen.width / width3, Screen.height / height3);
-					
-					diff = scaleConstrained;
+					uiScale = Math.Min(Screen.width / manualWidth, Screen.height / manualHeight);
 					break;
 				}
 				
 			case UIRoot.Scaling.ConstrainedOnMobiles:
 				{
-					float width3 = uiRoot.manualWidth;
-					float height3 = uiRoot.manualHeight;
+					float manualWidth = uiRoot.manualWidth;
+					float manualHeight = uiRoot.manualHeight;
 					
-					float scaleConstrained = Math.Min(Screen.width / width3, Screen.height / height3);
-					
-					diff = scaleConstrained;
+					uiScale = Math.Min(Screen.width / manualWidth, Screen.height / manualHeight);
 					
 					break;
 				}
 				
 			}
 			
-			float aspect1 = backgroundWidget.aspectRatio;
+			float widgetAspect = backgroundWidget.aspectRatio;
 			
 			// 1. compare aspect 
 			float multiplyLogic = 1f;
 			
-			float aspect2 = (float) Screen.width / (float) Screen.height;
+			float screenAspect = (float) Screen.width / Screen.height;
 			
 			switch (backgroundWidget.keepAspectRatio) 
 			{
 			case UIWidget.AspectRatioSource.Free:
-				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / diff));
-				backgroundWidget.height = (int)(Mathf.Ceil( Screen.height / diff));
+				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / uiScale));
+				backgroundWidget.height = (int)(Mathf.Ceil( Screen.height / uiScale));
 				break;
 			case UIWidget.AspectRatioSource.BasedOnWidth:
 				
-				// make this instead of aspect2 > aspect1 as oversized, so we have to make it ok sized or undersized
-				if (aspect1 > aspect2) 
+				// make this instead of screenAspect > widgetAspect as oversized, so we have to make it ok sized or undersized
+				if (widgetAspect > screenAspect) 
 				{
-					multiplyLogic = aspect1 / aspect2;
+					multiplyLogic = widgetAspect / screenAspect;
 				}
 				
-				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / diff * multiplyLogic));
+				backgroundWidget.width = (int)(Mathf.Ceil(Screen.width / uiScale * multiplyLogic));
 				break;
 				
 			case UIWidget.AspectRatioSource.BasedOnHeight:
 				
-				// make this instead of aspect2 > aspect1 as oversized, so we have to make it ok sized or undersized
-				if (aspect1 < aspect2) 
+				// make this instead of screenAspect > widgetAspect as oversized, so we have to make it ok sized or undersized
+				if (widgetAspect < screenAspect) 
 				{
-					multiplyLogic = aspect2 / aspect1;
+					multiplyLogic = screenAspect / widgetAspect;
 				}
 				
-				backgroundWidget.height = (int)(Mathf.Ceil(Screen.height / diff * multiplyLogic));
+				backgroundWidget.height = (int)(Mathf.Ceil(Screen.height / uiScale * multiplyLogic));
 				break;
 			}
 			
