@@ -61,37 +61,36 @@ public class ScrollToggleList : MonoBehaviour
 	}
 
 	bool enabledCallbacks = true;
-	void SetActive(int newcurrent)
+	void SetActive(int newCurrent)
 	{
 		var max = screens.Count;
 
-		if(newcurrent < 0)
+		if(newCurrent < 0)
 		{
-			newcurrent = max-1;
+			newCurrent = max-1;
 			return;
 		}
 		
-		if(newcurrent >= max)
+		if(newCurrent >= max)
 		{
 			if(onFinished!= null)
 			{
 				onFinished();
 				return;
 			}
-			newcurrent = 0;
+			newCurrent = 0;
 		}
 
-		var oldlst = screens[current];
-		NGUITools.SetActive (oldlst, false);
+		var oldScreen = screens[current];
+		NGUITools.SetActive (oldScreen, false);
 
-		current = newcurrent;
-		var newlst = screens[current];
-		NGUITools.SetActive(newlst, true);
+		current = newCurrent;
+		var newScreen = screens[current];
+		NGUITools.SetActive(newScreen, true);
 
 		enabledCallbacks = false;
 
-		float value = max > 1 ? (float)current / (max - 1) : 0;
-		progress.value = value;
+		progress.value = max > 1 ? (float)current / (max - 1) : 0;
 
 		enabledCallbacks = true;
 	}

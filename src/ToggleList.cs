@@ -42,14 +42,14 @@ public class ToggleList : MonoBehaviour
 		float gap = 50;
 		prevButton.transform.localPosition = new Vector3(-1.0f * width - center * width - gap, 0, 0);
 		
-		var num = 0;
+		var index = 0;
 		foreach(var toggle in toggles)
 		{
-			toggle.transform.localPosition = new Vector3(num * width - center * width, 0, 0);
-			num++;
+			toggle.transform.localPosition = new Vector3(index * width - center * width, 0, 0);
+			index++;
 		}
 		
-		nextButton.transform.localPosition = new Vector3(num * width - center * width + gap, 0, 0);
+		nextButton.transform.localPosition = new Vector3(index * width - center * width + gap, 0, 0);
 	}
 	
 	public void Add(List<GameObject> tutorials)
