@@ -62,14 +62,14 @@ public class IconGenerator : MonoBehaviour
 			AddSprite(string.Empty + info + string.Empty);
 		}
 		
-		AddSprite("button", checkBorders: false);
+		AddSprite("button", requireInAtlas: false);
 		
 		foreach(var info in GetButtonList())
 		{
 			// This runs before the sprites are added, so the hover, pressed and disabled states
 			// already share the main sprite's border.
 			CheckButtonBorders(info);
-			AddSprite("button-"+info+string.Empty, checkBorders: false);
+			AddSprite("button-"+info+string.Empty, requireInAtlas: false);
 			// State variants are optional, so a button that has no variant in the atlas is
 			// skipped.
 			AddSprite("button-"+info+"__hover", true);
@@ -242,26 +242,26 @@ public class IconGenerator : MonoBehaviour
 	
 	public static List<SpellKind> GetAllBoosters()
 	{
-		var res = new List<SpellKind>();
-		foreach(SpellKind sp in Enum.GetValues(typeof(SpellKind)))
+		var boosters = new List<SpellKind>();
+		foreach(SpellKind booster in Enum.GetValues(typeof(SpellKind)))
 		{
 			// None is not a booster, so it gets no sprite.
-			if (sp == SpellKind.None) continue;
+			if (booster == SpellKind.None) continue;
 
-			res.Add(sp);
+			boosters.Add(booster);
 		}	
 
-		return res;
+		return boosters;
 	}
 	
-	void AddSprite(string spriteName, bool checkBorders = false)
+	void AddSprite(string spriteName, bool requireInAtlas = false)
 	{
-		// With checkBorders false, the sprite is added even if the atlas has no such name. With
+		// With requireInAtlas false, the sprite is added even if the atlas has no such name. With
 		// true, it is added only when the atlas has it, so the flag works as an existence check.
-		if (!checkBorders || atlas.GetSprite(spriteName) != null)
+		if (!requireInAtlas || atlas.GetSprite(spriteName) != null)
 		{
-			var lanEntry = NGUITools.AddSprite(iconContainer, atlas, spriteName);
-			lanEntry.name = spriteName;
+			var icon = NGUITools.AddSprite(iconContainer, atlas, spriteName);
+			icon.name = spriteName;
 		}
 	}
 }
