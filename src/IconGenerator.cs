@@ -44,7 +44,7 @@ public class IconGenerator : MonoBehaviour
 		// local boosters:
 		foreach(var booster in GetAllBoosters())
 		{
-			AddSprite("Booster" + booster + string.Empty, false);
+			AddSprite("Booster" + booster, false);
 		}
 
 		foreach(var info in GetFontIconsList())
@@ -54,12 +54,12 @@ public class IconGenerator : MonoBehaviour
 		
 		foreach(var info in GetIconsList())
 		{
-			AddSprite("icon-"+info+string.Empty);
+			AddSprite("icon-"+info);
 		}
 		
 		foreach(var info in GetCustomIconsList())
 		{
-			AddSprite(string.Empty + info + string.Empty);
+			AddSprite(info);
 		}
 		
 		AddSprite("button", requireInAtlas: false);
@@ -69,7 +69,7 @@ public class IconGenerator : MonoBehaviour
 			// This runs before the sprites are added, so the hover, pressed and disabled states
 			// already share the main sprite's border.
 			CheckButtonBorders(info);
-			AddSprite("button-"+info+string.Empty, requireInAtlas: false);
+			AddSprite("button-"+info, requireInAtlas: false);
 			// State variants are optional, so a button that has no variant in the atlas is
 			// skipped.
 			AddSprite("button-"+info+"__hover", true);

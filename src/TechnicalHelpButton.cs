@@ -14,7 +14,7 @@ public class TechnicalHelpButton : MonoBehaviour
 		foreach(KeyValuePair<Campaign, CampaignConfig> pair in CampaignSetup.Campaigns)
 		{
 			Campaign camp = pair.Key;
-			text += string.Empty + camp + "=";
+			text += camp + "=";
 			if(ProgressLogic.IsCampaignUnlocked(camp))
 			{
 				text += "UNlocked,";
