@@ -42,7 +42,7 @@ public class AskMassGiftPopup : IngamePopup
         EventDelegate.Set(this.sendGiftsButton.onClick, delegate
         {
             // The checked list is read at click time, so later checkbox changes are included.
-            AskMassGiftPopup.RequestGifts(this.checkedFriends, new Action(this.Close));
+            AskMassGiftPopup.RequestGifts(this.checkedFriends, this.Close);
         });
     }
 
@@ -121,15 +121,11 @@ public class AskMassGiftPopup : IngamePopup
     {
         this.availableRandomFriends.Clear();
         this.totalFriendsFound = 0;
-        using (List<FriendInfo>.Enumerator enumerator = Friends.GetFriends().GetEnumerator())
+        foreach (FriendInfo friend in Friends.GetFriends())
         {
-            while (enumerator.MoveNext())
+            if (friend.online)
             {
-                FriendInfo friend = enumerator.Current;
-                if (friend.online)
-                {
-                    this.availableRandomFriends[friend.uid] = friend;
-                }
+                this.availableRandomFriends[friend.uid] = friend;
             }
         }
         // Online friends come first. Offline friends are added only when fewer than 6 are online,
@@ -146,7 +142,7 @@ public class AskMassGiftPopup : IngamePopup
         // With no friends at all, an invite popup opens instead and this popup closes.
         if (this.availableRandomFriends.Count == 0)
         {
-            GiftNotSentInvitePopup.ShowPopup(new Action(this.Close));
+            GiftNotSentInvitePopup.ShowPopup(this.Close);
             Debug.Log("No friends found to ask lives!!");
         }
         // The number of slots that can be filled, capped at maxItemCount.
@@ -205,7 +201,7 @@ public class AskMassGiftPopup : IngamePopup
         {
             FriendButton friendButton = NGUITools.AddChild(this.existingFriendsPanel, this.GetFriendPickPrefab()).GetComponent<FriendButton>();
             this.SetPosition(friendButton, slot);
-            friendButton.CheckboxCallback(new Action<FriendInfo, bool>(this.CheckboxCallback));
+            friendButton.CheckboxCallback(this.CheckboxCallback);
             friendButton.SetFriendInfo(randomFriend, MonsterKind.None, 100, 100);
             // New buttons start checked, so sending without changes asks every friend shown.
             this.CheckboxCallback(friendButton.friendInfo, true);

@@ -155,7 +155,7 @@ public class Cell
 	/// </summary>
 	public static Vector3 GetTargetPosition(float column, float row)
 	{
-		return new Vector3(column + The.gameLogic.addShiftColumns, (0f - (row + The.gameLogic.addShiftRows)) * height, row * 0.01f);
+		return new Vector3(column + The.gameLogic.addShiftColumns, -(row + The.gameLogic.addShiftRows) * height, row * 0.01f);
 	}
 
 	public void FillCandy(int? offset, ItemKind kind, ColorKind? color, bool silent, CellConfig initialConfig = null)
