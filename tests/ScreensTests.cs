@@ -46,7 +46,7 @@ public class ScreensTests : GameTest
 		Assert.Equal(15, The.gameLogic.movesLeft);
 		bool closed = false;
 		// Persistent, it stays last in the list once closed, hidden: the back key passes it.
-		Object.FindObjectOfType<PrefabConfig>().popups.Find(p => p.name == "ConfirmPopup").GetComponent<ConfirmPopup>().persistent = true;
+		PrefabLibrary.GetPopup(typeof(ConfirmPopup), true).persistent = true;
 		ConfirmPopup.ShowPopup("Sure?", () => closed = true);
 		Run(0.5f);
 		Assert.Equal(1080, Depth("ConfirmPopup"));

@@ -56,7 +56,7 @@ public class ShopTests : GameTest
 		Assert.Null(Find("BuyScreenNew"));
 		Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
 		// Only the listed packs get a button.
-		Object.FindObjectOfType<PrefabConfig>().popups.Find(p => p.name == "BuyScreenNew").GetComponent<BuyScreenNew>().availableIndexes = new List<int> { 2, 4 };
+		((BuyScreenNew)PrefabLibrary.GetPopup(typeof(BuyScreenNew), true)).availableIndexes = new List<int> { 2, 4 };
 		BuyScreenNew.ShowPopup();
 		Assert.Equal(new[] { "100 [ruby]", "600 [ruby]" }, GuiBase.paymentWindow.buyRubyButtonList.Select(b => b.productLabel.text));
 		AssertNoErrors();
